@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Moves each active item onto the next layout slot in order, so the nth active item takes
+/// layouts[n]; layouts needs at least as many entries as there can be active items.
+/// </summary>
+public class ApplyLayout : MonoBehaviour
+{
+    private int preactiveNum = -1;
+    public List<GameObject> items;
+
+    public List<RectTransform> layouts;
+
+    public bool isReset;
+
+    int currentactiveNum;
+
+    void Start()
+    {
+
+    }
+
+    [ContextMenu("GetRectValues")]
+    void ResetValue()
+    {
+
+    }
+
+    void Update()
+    {
+        if (GetIsChanged())
+        {
+            ApplyLayoutItems();
+        }
+    }
+
+    public bool GetIsChanged()
+    {
+        currentactiveNum = 0;
+        // Loops over layouts.Count but indexes items, so items must hold at least as many entries
+        // as layouts.
+        for (int i = 0; i < layouts.Count; i++)
+        {
+            if (items[i].gameObject.activeSelf || items[i].gameObject.activeInHierarchy)
+            {
+                currentactiveNum++;
+            }
+        }
+        // Compared against preactiveNum, which ApplyLayoutItems sets to the active count plus 2.
+        return currentactiveNum != preactiveNum;
+    }
+
+    public void ApplyLayoutItems()
+    {
+        int n = 0;
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (items[i].activeSelf || items[i].activeInHierarchy)
+            {                
+                CopyRectValue(items[i].GetComponent<RectTransform>(), layouts[n]);
+                n++;
+            }
+        }
+        // Stores the count plus 2, so with 3 active items preactiveNum is 5 and GetIsChanged
+        // compares 3 against 5 on the next frame.
+        preactiveNum = n + 2;
+    }
+
+    public void CopyRectValue(RectTransform copiedValue, RectTransform targetvalue)
+    {
+        copiedValue.position = targetvalue.position;
+        copiedValue.anchorMin = targetvalue.anchorMin;
+        copiedValue.anchorMax = targetvalue.anchorMax;
+        copiedValue.anchoredPosition = targetvalue.anchoredPosition;
+        copiedValue.pivot = targetvalue.pivot;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Declares no members, so it adds nothing beyond being attachable as a component.
+/// </summary>
+public class MultiplePrefabsManager : MonoBehaviour
+{
+}

@@ -1,0 +1,18 @@
+using EnhancedUI.EnhancedScroller;
+using GameDataEditor;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI.Extensions;
+
+public class PaintItemControl : CarItemsControlBase
+{
+
+    // data source
+    public override List<GDEItemData> targetList
+    {
+        // The paints of the current car. nowCar must be a valid index, and the list needs
+        // FreshView after the car changes.
+        get { return garage.cars[garage.nowCar].paint_list; }
+    }
+
+}
