@@ -1,8 +1,6 @@
 using ExtensityMethodLibrary;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Animations;
-using UnityEngine.Playables;
 
 public class AnimatorStatePreview : MonoBehaviour
 {

@@ -17,7 +17,7 @@ public class CraneAnimatorItem : EasyPrefabExData
 	private List<JointItems.JointItemSequenceAction> waitingList = new List<JointItems.JointItemSequenceAction>();
 
 	[SerializeField]
-	[GameDataEditor.ReadOnly]
+	[ReadOnly]
 	private JointItems.JointItemSequenceAction currentAction;
 
 	public Action finishCallback;

@@ -1,5 +1,4 @@
 using FluffyUnderware.Curvy;
-using FluffyUnderware.DevTools.Extensions;
 using UnityEngine;
 
 public class CurvySplineAdapter : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Utils;
 /// <summary>
 ///做一个简易的评面
 /// </summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Utils;
 
 /// <summary>
 /// Builds a six-vertex rectangular section at every sampled tf and joins consecutive sections into

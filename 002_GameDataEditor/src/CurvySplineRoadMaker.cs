@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Utils;
 
 /// <summary>
 /// Builds a flat strip of width roadWidth: two vertices per sampled tf, even index on the left and

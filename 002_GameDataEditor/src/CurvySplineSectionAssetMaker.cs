@@ -1,6 +1,5 @@
 using DarkTonic.MasterAudio;
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Generator;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GameDataEditor;
 using System.Collections.Generic;
-using MoreMountains.NiceVibrations;
 
 public class FirstPurchaseControl : MonoBehaviour
 {

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AdvancedFPSCounter;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using Firebase.Analytics;
 using UnityEngine.SceneManagement;
 #if UNITY_IOS
-using UnityEngine.iOS;
 #endif
 
 public class FlashLightControl : MonoBehaviour

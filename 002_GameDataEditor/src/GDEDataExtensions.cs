@@ -2,7 +2,7 @@ using UnityEngine;
 using GameDataEditor;
 using System.Collections.Generic;
 
-public class GDEDataExtensions : MonoBehaviour {
+public static class GDEDataExtensions {
 
 
     /// <summary>
@@ -28,7 +28,7 @@ public class GDEDataExtensions : MonoBehaviour {
         return GameDataEditor.GDEDataManager.DataDictionary;
     }
 
-    public static bool TryGetCustom<T>(string key, out T value) where T : IGDEData, new()
+    public static bool TryGetCustom<T>(this string key, out T value) where T : IGDEData, new()
     {
         return GetDataDictionary().TryGetCustom(key, out value);
     }
@@ -59,7 +59,7 @@ public class GDEDataExtensions : MonoBehaviour {
     /// <summary>
     /// Returns the first element whose Key matches, or default(T).
     /// </summary>
-    public static T TryGetCustom<T>(List<T> dataList, string key) where T : IGDEData, new()
+    public static T TryGetCustom<T>(this List<T> dataList, string key) where T : IGDEData, new()
     {
         int elementIndex = GetElementIndex<T>(dataList, key);
         if (elementIndex != (-1))
@@ -137,14 +137,14 @@ public class GDEDataExtensions : MonoBehaviour {
     }
 
 
-    public static int GetElementIndex<T>(List<T> list, T data) where T : IGDEData, new()
+    public static int GetElementIndex<T>(this List<T> list, T data) where T : IGDEData, new()
     {
         // Null or keyless data becomes "", which the overload below reports as not found (-1).
         string targetKey = IsNullOrEmpty<T>(data) ? "" : data.Key;
         return GetElementIndex<T>(list, targetKey);
     }
 
-    public static int GetElementIndex<T>(List<T> list, string targetKey) where T : IGDEData, new()
+    public static int GetElementIndex<T>(this List<T> list, string targetKey) where T : IGDEData, new()
     {
         int index = -1;
         // An empty key is logged and returns -1 without scanning.
@@ -187,7 +187,7 @@ public class GDEDataExtensions : MonoBehaviour {
 
 
 
-    public static bool IsNullOrEmpty<T>(T value) where T : IGDEData, new()
+    public static bool IsNullOrEmpty<T>(this T value) where T : IGDEData, new()
     {
         // True for null, or for data whose Key is null or empty.
         if (value == null || string.IsNullOrEmpty(value.Key))

@@ -685,7 +685,7 @@ public class Garage : SDKComponent
     /// </summary>
     public void ShowClaimDialog()
     {
-        if (SDKSingletion<SDKManager>.Instance().IsRewardAdReady() && GiftPanel.FirstEnter && PlayerPrefs.GetInt("FirstenterGame", 0) != 0)
+        if (SDKManager.Instance().IsRewardAdReady() && GiftPanel.FirstEnter && PlayerPrefs.GetInt("FirstenterGame", 0) != 0)
         {
             Debug.LogError("ShowClaimDialog : " + Time.time);
             

@@ -182,7 +182,7 @@ public class LevelSelect : MonoBehaviour
         string itemInfo = itemData.info;
 
         ItemsTipW itemTipW = (ItemsTipW)WidgetManager.Instance.Push(WidgetName.OutletsTipPanel, true, true);
-        itemTipW.SetIcons(withMask: false, sprite);
+        itemTipW.SetIcons(false, sprite);
         itemTipW.SetText(itemInfo);
         itemTipW.backAction = backAction;
         // The item is granted when the popup opens, not when it closes.

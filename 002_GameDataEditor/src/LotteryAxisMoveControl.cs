@@ -1,12 +1,10 @@
 using UnityEngine;
-using CodeStage.AdvancedFPSCounter;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using Firebase.Analytics;
 using UnityEngine.SceneManagement;
 #if UNITY_IOS
-using UnityEngine.iOS;
 #endif
 
 public class LotteryAxisMoveControl : LotteryBaseControl

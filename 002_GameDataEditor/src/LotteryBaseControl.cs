@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AdvancedFPSCounter;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,7 +7,6 @@ using DG.Tweening;
 using Firebase.Analytics;
 using UnityEngine.SceneManagement;
 #if UNITY_IOS
-using UnityEngine.iOS;
 #endif
 
 public class LotteryBaseControl : MonoBehaviour

@@ -21,7 +21,7 @@ public class OiShowlPanel : MonoBehaviour
         SetButtonState();
         if (warmingAudioSource != null)
         {
-            SoundSetting.AdditionSoundAudio(warmingAudioSource);
+            SoundSetting.AdditionSoundAudio(warmingAudioSource, true);
         }
     }
 

@@ -2,7 +2,6 @@ using EnhancedUI.EnhancedScroller;
 using GameDataEditor;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 
 public class PaintItemControl : CarItemsControlBase
 {

@@ -19,7 +19,7 @@ public class PipeMissionManager : MonoBehaviour
     public List<WaterPipeSetter> triggerInPipeSetterList = new List<WaterPipeSetter>();
     public WaterPipeSetter startSegment;
     public WaterPipeSetter endSegment;
-    [SerializeField, GameDataEditor.ReadOnly]
+    [SerializeField, ReadOnly]
     WaterPipeSetter nearstPipeSetter;
     [Header("Mission Inf")]
     public int totalMissionCount;

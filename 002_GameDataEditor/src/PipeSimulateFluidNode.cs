@@ -33,7 +33,7 @@ public class PipeSimulateFluidNode : MissionNode
 		CarParkGameRule.Instance.pipeSimulateNode = this;
 		pipeMission = CarParkGameRule.Instance.pipeMissionManager;
 		// When the toggle returns false, flow starts straight away without a button.
-		if (!CarParkGameRule.Instance.uiCtrl.ToggleStartFluidButton())
+		if (!CarParkGameRule.Instance.uiCtrl.ToggleStartFluidButton(true))
 		{
 			StartSimulateFluid();
 		}

@@ -33,6 +33,6 @@ public class RemoveAdsController : MonoBehaviour
 
     bool CheckState()
     {
-        return PurchaseRemoveAdButton.CheckAvailable();
+        return PurchaseRemoveAdButton.CheckAvailable(true, true);
     }
 }

@@ -58,7 +58,7 @@ public class SDKBannarTest : MonoBehaviour
 
             // TryGetEnumValue writes straight into the component field. The dropdowns are rebuilt
             // from the stored value only when the read succeeds.
-            if (changeItem.TryGetEnumValue(out admobBannerLoader.promotBannerOption))
+            if (changeItem.TryGetEnumValue(ref admobBannerLoader.promotBannerOption))
             {
                 DropDownItem.Init<SDKBannerAdComponent.PromotBannerOption>(admobBannerLoader.promotBannerOption, bannerPromotOptionTypeItemList);
             }
@@ -78,7 +78,7 @@ public class SDKBannarTest : MonoBehaviour
         if (admobBannerLoader == null)
             return;
 
-        if (changeItem.TryGetEnumValue(out admobBannerLoader.ShowOption.Size))
+        if (changeItem.TryGetEnumValue(ref admobBannerLoader.ShowOption.Size))
         {
             DropDownItem.Init<PromotBannerType>(admobBannerLoader.ShowOption.Size, bannerSizeTypeItemList);
         }
@@ -91,7 +91,7 @@ public class SDKBannarTest : MonoBehaviour
         if (admobBannerLoader == null)
             return;
 
-        if (changeItem.TryGetEnumValue(out admobBannerLoader.ShowOption.Position))
+        if (changeItem.TryGetEnumValue(ref admobBannerLoader.ShowOption.Position))
         {
             DropDownItem.Init<IronSourceBannerPosition>(admobBannerLoader.ShowOption.Position, positionTypeItemList);
         }

@@ -52,7 +52,7 @@ public class SDKDemoScene : MonoBehaviour
     public void ShowAd()
     {
         // A count of 1 gives a plain interstitial. Any other value, including 0, gives a video ad.
-        SDKManager.InterstitialAdsType ads = count == 1 ? SDKManager.InterstitialAdsType.InterstitialAd : SDKManager.InterstitialAdsType.VideoAd;
+        SDKManager.InterstitialAdsType ads = count == 1 ? SDKManager.InterstitialAdsType.InterstitialAd : SDKManager.InterstitialAdsType.FullScreenInterstitialHouseAd;
         SDKManager.Instance().ShowInterstitialAds(ads);
     }
 

@@ -498,7 +498,7 @@ public class SDKManager : MonoBehaviour
         Debug.Log("AddSpecialPromotBannerOption " + target.promotBannerOption + " --> Pre Special" + (specialPromotBannerOptionBanenr != null ? specialPromotBannerOptionBanenr.gameObject.name : " null") + " --> Time " + Time.time);
         // Only one special banner item is held. Components with option None are ignored, and a
         // later registration replaces the earlier one.
-        if (target.promotBannerOption != SpecialPromotBannerShowOption.None)
+        if (target.promotBannerOption != SDKBannerAdComponent.PromotBannerOption.None)
         {
             specialPromotBannerOptionBanenr = target.gameObject;
         }

@@ -7,6 +7,7 @@ using GameDataEditor;
 
 public interface ScrollerControlBaseDelegate
 {
+    void FreshView(bool reloadData = false);
 }
 
 /// <summary>

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using EnhancedUI.EnhancedScroller;
 using EnhancedUI;
+using GameDataEditor;
 
 /// <summary>
 /// Cell view for an EnhancedScroller whose data exposes an unlock flag and an icon name; the lock

@@ -1,12 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using rentedex.PromontSystem.UI;
-using rentedex.PromontSystem.Sound;
 using ExtensityMethodLibrary;
 using System;
-using UnityProBuilder.MathfPro;
-using rentedex.PromontSystem;
 using UnityEngine.Events;
 using FluffyUnderware.Curvy;
 using Random = UnityEngine.Random;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
-using MissionSystem;
 
 //Bug 202003160801
 //现象：急停强制下一个任务 会直接拉飞到目标地 导致 会出现多个船同时结算的情况
@@ -138,7 +137,7 @@ public class TruckMissionManager : MonoBehaviour
     [ContextMenu("ShowCraneAnimator")]
     public void ShowCraneAnimator()
     {
-        CarParkGameRule.Instance.ChangeVehicle(null);
+        CarParkGameRule.Instance.ChangeVehicle(null, false, 0);
 
 
         if (craneNode.requireFinishAction)
@@ -147,7 +146,7 @@ public class TruckMissionManager : MonoBehaviour
         }
         else
         {
-            craneNode.StartAction();
+            craneNode.StartAction(null);
             DOVirtual.DelayedCall(craneDelayTime, EndShowCraneAnimator);
         }
 

@@ -1,12 +1,8 @@
 using UnityEngine;
-using Soomla.Store;
-using AssemblyCSharp;
 using GameDataEditor;
 using System.Collections.Generic;
 using milaTor.Widget;
 using DG.Tweening;
-using TGTool;
-using milaTor.ServerReward;
 
 /// <summary>
 /// A panel that unlocks every item in allDatas and hides itself once nothing is left locked.

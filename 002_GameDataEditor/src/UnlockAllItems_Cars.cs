@@ -1,11 +1,7 @@
 using UnityEngine;
-using Soomla.Store;
-using AssemblyCSharp;
 using GameDataEditor;
-using DCInputSystem.Message;
 using milaTor.Widget;
 using DG.Tweening;
-using TGTool;
 
 public class UnlockAllItems_Cars : UnlockAllItems_LimitGood<GDECarData>
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Soomla.Store;
-using AssemblyCSharp;
 using GameDataEditor;
 
 public class UnlockAllItems_Levels : UnlockAllItems_Base<GDELevelDataData>

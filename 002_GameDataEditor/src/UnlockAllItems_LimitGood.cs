@@ -1,6 +1,4 @@
 using UnityEngine;
-using Soomla.Store;
-using AssemblyCSharp;
 using GameDataEditor;
 
 public class UnlockAllItems_LimitGood<T> : UnlockAllItems_Base<T>

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using GameDataEditor;
+using milaTor.Widget;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -155,7 +155,7 @@ public class VehicleType : MonoBehaviour
         }
     }
 
-    public void ToggleVehicleType(bool controlFlag, bool isCraneControl)
+    public void ToggleVehicleType(bool controlFlag, bool isCraneControl = false)
     {
         // With a crane present, enabling drive control is not applied here. It goes through the
         // callback handed to ChangeControl. Disabling, or switching into crane mode, applies at

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
-using DCInputSystem.Message;
 using DarkTonic.MasterAudio;
-using TGTool;
 
 public class WatchAdToSkipLevelControl : MonoBehaviour
 {
@@ -71,7 +68,7 @@ public class WatchAdToSkipLevelControl : MonoBehaviour
 
             // The level reloads with the next level index; audio and time scale are reset first so
             // they do not carry over.
-            Loading.LoadScene(Application.loadedLevelName);
+            Loading.LoadScene(Application.loadedLevelName, "Loading");
         }
     }
 

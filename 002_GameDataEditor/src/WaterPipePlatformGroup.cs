@@ -7,7 +7,7 @@ using UnityEngine;
 public class WaterPipePlatformGroup: EasyPrefabExData
 {
     public List<WaterPipePlatform> platforms = new List<WaterPipePlatform>();
-    [GameDataEditor.ReadOnly]
+    [ReadOnly]
     public List<int> countList = new List<int>();
 
     public override void GetExData()

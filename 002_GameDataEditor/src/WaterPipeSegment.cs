@@ -5,7 +5,7 @@ using UnityEngine;
 public class WaterPipeSegment : MonoBehaviour
 {
 
-    [SerializeField, GameDataEditor.ReadOnly] WaterPipeDirectionType _pipeDirectionType = WaterPipeDirectionType.Straight;
+    [SerializeField, ReadOnly] WaterPipeDirectionType _pipeDirectionType = WaterPipeDirectionType.Straight;
 
     //Show Info
     public Material frameMateril;

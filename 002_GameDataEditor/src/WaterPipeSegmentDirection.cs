@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Playables;
 
 /// <summary>
 /// Animates fluid along one spline of a pipe segment and passes it on to the pipes connected at its

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class WaterPipeSetter : EasyPrefabExData
 {
-    [GameDataEditor.ReadOnly]
+    [ReadOnly]
     public WaterPipeSegment waterPipeInstance;
 
     public bool isFinish;

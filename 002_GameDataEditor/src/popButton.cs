@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using milaTor.Widget;
 using UnityEngine.Events;
-using EasyMobile;
 /// <summary>
 /// 按钮自动打开一个商城，
 /// 提供一个面板打开按钮事件；

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EasyMobile;
 using UnityEngine.UI;
 
 namespace MobileScreenshot

@@ -67,6 +67,8 @@ namespace UnityEngine
 			Engine.ApplyActivation(before);
 		}
 
+		public void SetActiveRecursively(bool state) { foreach (Transform t in Engine.Subtree(transform).ToArray()) t.gameObject.SetActive(state); }
+
 		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 

@@ -1,0 +1,5 @@
+public enum CameraMotionType
+{
+	AxleLerpMode,
+	AxleSingleLerpMode
+}

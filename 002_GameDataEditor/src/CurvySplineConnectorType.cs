@@ -1,0 +1,6 @@
+public enum CurvySplineConnectorType
+{
+	LastConnectFirst,
+	FirstConnectFirst,
+	LastConnectLast
+}

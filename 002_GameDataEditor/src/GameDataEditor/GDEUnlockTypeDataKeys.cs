@@ -1,0 +1,14 @@
+namespace GameDataEditor
+{
+    public enum GDEUnlockTypeDataKeys
+    {
+        Coin,
+        Dollar,
+        WatchAd,
+        CoinAndDollar,
+        CoinAndWatchAd,
+        WatchAdAndDollar,
+        Gift,
+        Tip
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyAvailable
+    {
+        bool available { get; set; }
+    }
+}

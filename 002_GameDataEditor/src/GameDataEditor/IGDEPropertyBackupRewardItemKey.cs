@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyBackupRewardItemKey
+    {
+        string backupRewardItemKey { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyBackupUnlockItemKey
+    {
+        string backupUnlockItemKey { get; set; }
+    }
+}

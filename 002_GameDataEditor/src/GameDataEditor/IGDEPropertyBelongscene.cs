@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyBelongscene
+    {
+        string belongscene { get; set; }
+    }
+}

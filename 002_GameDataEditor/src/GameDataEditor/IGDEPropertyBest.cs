@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyBest
+    {
+        float best { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyEmptyTime
+    {
+        float emptyTime { get; set; }
+    }
+}

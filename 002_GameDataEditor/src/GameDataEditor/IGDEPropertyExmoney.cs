@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyExmoney
+    {
+        int exmoney { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyGameOil
+    {
+        float gameOil { get; set; }
+    }
+}

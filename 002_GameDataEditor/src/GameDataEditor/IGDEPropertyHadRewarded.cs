@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyHadRewarded
+    {
+        bool hadRewarded { get; set; }
+    }
+}

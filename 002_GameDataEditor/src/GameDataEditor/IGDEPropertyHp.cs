@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyHp
+    {
+        int hp { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyIcon
+    {
+        string icon { get; set; }
+    }
+}

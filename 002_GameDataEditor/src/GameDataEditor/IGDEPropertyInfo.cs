@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyInfo
+    {
+        string info { get; set; }
+    }
+}

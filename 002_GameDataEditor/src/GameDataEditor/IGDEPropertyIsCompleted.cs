@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyIsCompleted
+    {
+        bool isCompleted { get; set; }
+    }
+}

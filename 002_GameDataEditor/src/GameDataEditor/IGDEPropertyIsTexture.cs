@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyIsTexture
+    {
+        bool isTexture { get; set; }
+    }
+}

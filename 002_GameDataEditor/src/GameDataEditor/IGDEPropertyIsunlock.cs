@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyIsunlock
+    {
+        bool isunlock { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyLotteryListOrder
+    {
+        int lotteryListOrder { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyMaxOil
+    {
+        float MaxOil { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyMoney
+    {
+        int money { get; set; }
+    }
+}

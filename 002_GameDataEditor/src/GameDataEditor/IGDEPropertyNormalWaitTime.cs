@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNormalWaitTime
+    {
+        int normalWaitTime { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNowLoader
+    {
+        string nowLoader { get; set; }
+    }
+}

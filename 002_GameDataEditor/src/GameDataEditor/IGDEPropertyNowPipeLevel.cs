@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNowPipeLevel
+    {
+        int nowPipeLevel { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNowScene
+    {
+        string nowScene { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNowStars
+    {
+        int nowStars { get; set; }
+    }
+}

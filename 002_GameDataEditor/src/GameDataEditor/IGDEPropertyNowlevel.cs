@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyNowlevel
+    {
+        int nowlevel { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyOilAddTime
+    {
+        float oilAddTime { get; set; }
+    }
+}

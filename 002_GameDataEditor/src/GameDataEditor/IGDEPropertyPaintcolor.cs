@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameDataEditor
+{
+    public interface IGDEPropertyPaintcolor
+    {
+        Color paintcolor { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyProbability
+    {
+        float probability { get; set; }
+    }
+}

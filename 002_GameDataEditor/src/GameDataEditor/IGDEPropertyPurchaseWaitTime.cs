@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyPurchaseWaitTime
+    {
+        int purchaseWaitTime { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyRepeatbility
+    {
+        int repeatbility { get; set; }
+    }
+}

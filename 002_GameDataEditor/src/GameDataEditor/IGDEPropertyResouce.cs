@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyResouce
+    {
+        string resouce { get; set; }
+    }
+}

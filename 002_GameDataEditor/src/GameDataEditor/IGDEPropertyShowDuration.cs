@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyShowDuration
+    {
+        int showDuration { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyShowName
+    {
+        string showName { get; set; }
+    }
+}

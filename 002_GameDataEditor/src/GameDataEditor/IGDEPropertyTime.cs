@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyTime
+    {
+        float Time { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyTypeName
+    {
+        string TypeName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyUnLockItem
+    {
+        GDEUnLockItemData unLockItem { get; set; }
+    }
+}

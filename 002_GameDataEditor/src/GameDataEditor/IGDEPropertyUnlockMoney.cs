@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyUnlockMoney
+    {
+        int unlockMoney { get; set; }
+    }
+}

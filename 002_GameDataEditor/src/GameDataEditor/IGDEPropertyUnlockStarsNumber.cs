@@ -1,0 +1,7 @@
+namespace GameDataEditor
+{
+    public interface IGDEPropertyUnlockStarsNumber
+    {
+        int unlockStarsNumber { get; set; }
+    }
+}

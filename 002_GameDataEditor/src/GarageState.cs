@@ -1,0 +1,10 @@
+public enum GarageState
+{
+	Overview,
+	Detail,
+	CustomMenu,
+	PaintCustom,
+	WheelCustom,
+	UpgradeCustom,
+	BoardCustom
+}

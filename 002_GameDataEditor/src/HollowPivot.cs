@@ -1,0 +1,6 @@
+public enum HollowPivot
+{
+	LocalPivot,
+	MeshCenter,
+	WorldPivot
+}

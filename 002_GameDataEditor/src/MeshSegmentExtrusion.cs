@@ -1,0 +1,7 @@
+public enum MeshSegmentExtrusion
+{
+	FixedF,
+	FixedDistance,
+	Adaptive,
+	SegmentPoint
+}

@@ -1,0 +1,7 @@
+public enum ModeTypes
+{
+    Mission = 0,
+    Crane,
+    Truck,
+    Free
+}

@@ -1,0 +1,5 @@
+public enum PointDirectionType
+{
+	SegmentControlPoint,
+	CaculateDirection
+}

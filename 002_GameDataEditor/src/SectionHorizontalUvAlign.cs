@@ -1,0 +1,5 @@
+public enum SectionHorizontalUvAlign
+{
+	Start,
+	Middle
+}

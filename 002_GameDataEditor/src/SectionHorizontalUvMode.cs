@@ -1,0 +1,5 @@
+public enum SectionHorizontalUvMode
+{
+	FixLength,
+	Custom
+}

@@ -1,0 +1,6 @@
+public enum SectionVerticalUvMode
+{
+	ControlPointPosition,
+	VerticsPositionBeforeControlPointPosition,
+	VerticsAndControlPointPosition
+}

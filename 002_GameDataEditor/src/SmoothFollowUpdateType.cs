@@ -1,0 +1,6 @@
+public enum SmoothFollowUpdateType
+{
+	LateUpdate,
+	Update,
+	FixedUpdate
+}

@@ -1,0 +1,6 @@
+public enum TransformAdjustSpace
+{
+	Self,
+	Local,
+	World
+}

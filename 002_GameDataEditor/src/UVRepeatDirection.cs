@@ -1,0 +1,5 @@
+public enum UVRepeatDirection
+{
+	Horizontal,
+	Vertical
+}

@@ -1,0 +1,7 @@
+public enum WaterPipeDirectionType
+{
+	None = 0,
+	Straight,
+	Start,
+	End
+}
