@@ -20,6 +20,7 @@ static class Program
 		Host.echo = args.Length > 0 && args[0] == "-v";
 		Host.SetScenes("Splash", "Cover", "Garage", "Loading", "ingame", "SceneSelect");
 		Host.OnSceneLoad("Splash", BuildSplash);
+		RegisterSDKPrefabs();
 		SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + (from.IsValid() ? from.name : "(none)") + " -> " + to.name);
 
 		Host.LoadScene("Splash");
@@ -28,6 +29,26 @@ static class Program
 		Application.Quit();
 		Console.WriteLine(left ? "started: " + SceneManager.GetActiveScene().name + " after " + Time.realtimeSinceStartup.ToString("0.0") + " s" : "the splash screen did not end");
 		return left ? 0 : 1;
+	}
+
+	// The prefabs in Resources that SDKManager.Instance() and IronSourceAdsManagers.Instance() load:
+	// SDKManager with its publisher and app infos, and the ad manager with the SDK's events prefab.
+	// The manager makes FirebaseSington, PromotSystemManagers and AppVersionAction itself.
+	static void RegisterSDKPrefabs()
+	{
+		var ads = Prefab("IronSourceAdsManagers").AddComponent<IronSourceAdsManagers>();
+		ads.ironSourceEventsPrefab = Prefab("IronSourceEventsPrefab").AddComponent<IronSourceEvents>();
+		var sdk = Prefab("SDKManager").AddComponent<SDKManager>();
+		sdk.publisherInfos = sdk.gameObject.AddComponent<PublisherInfos>();
+		sdk.appInfos = sdk.gameObject.AddComponent<AppInfos>();
+	}
+
+	// An asset object: its components wake only in the copies Instantiate makes.
+	static GameObject Prefab(string path)
+	{
+		var go = new GameObject(path);
+		Host.RegisterResource(path, go);
+		return go;
 	}
 
 	static void BuildSplash()

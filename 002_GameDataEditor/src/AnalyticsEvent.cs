@@ -188,12 +188,12 @@ public class AnalyticsEvent : MonoBehaviour
 
     /// <summary>
     /// Here the keyword is glued to "GameMode" with no separator, so "GameMode" + "3" gives
-    /// "GameMode3 Show Menu", unlike the Click and Success variants, which keep them as separate
-    /// words.
+    /// "Unlock GameMode3 ByCoins Show Menu", unlike the Click and Success variants, which keep them
+    /// as separate words.
     /// </summary>
     public static void LogUnlockGameModeShowMenu(string keyword, string unlockType)
     {
-        LogItemShowMenuEvent(AnalyticsEvent._gameMode + keyword, unlockType);
+        LogUnlockItemShowMenuEvent(AnalyticsEvent._gameMode + keyword, unlockType);
     }
     public static void LogUnlockGameModeClick(string keyword, string unlockType)
     {

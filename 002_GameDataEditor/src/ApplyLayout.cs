@@ -47,7 +47,7 @@ public class ApplyLayout : MonoBehaviour
                 currentactiveNum++;
             }
         }
-        // Compared against preactiveNum, which ApplyLayoutItems sets to the active count plus 2.
+        // Compared against preactiveNum, the active count ApplyLayoutItems last laid out.
         return currentactiveNum != preactiveNum;
     }
 
@@ -62,9 +62,8 @@ public class ApplyLayout : MonoBehaviour
                 n++;
             }
         }
-        // Stores the count plus 2, so with 3 active items preactiveNum is 5 and GetIsChanged
-        // compares 3 against 5 on the next frame.
-        preactiveNum = n + 2;
+        // Stores the count, so GetIsChanged is true again only when the active count changes.
+        preactiveNum = n;
     }
 
     public void CopyRectValue(RectTransform copiedValue, RectTransform targetvalue)

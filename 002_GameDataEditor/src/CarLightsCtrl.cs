@@ -69,7 +69,7 @@ public class CarLightsCtrl : MonoBehaviour
             }
         }
         // Re-arms the brake sound once speed passes 2, so holding the brake does not replay it.
-        if (Mathf.Abs(transform.TransformDirection(rigidbody.velocity).z) > 2.0f)
+        if (Mathf.Abs(transform.InverseTransformDirection(rigidbody.velocity).z) > 2.0f)
         {
             canBreak = true;
         }

@@ -489,8 +489,9 @@ public class CarParkGameRule : MonoBehaviour {
             newStarCount = starValue - Main.Sington().GetNowLevelData(Main.Sington().nowlevel).nowStars;
             Main.Sington().GetNowLevelData(Main.Sington().nowlevel).nowStars = starValue;
         }
-        // Any win unlocks the next level, whatever the star count.
-        Main.Sington().GetNowLevelData(Main.Sington().nowlevel + 1).isunlock = true; //解锁后续关卡
+        // Any win unlocks the next level, whatever the star count; the last level has none.
+        if (Main.Sington().GetNowLevelData(Main.Sington().nowlevel + 1) != null)
+            Main.Sington().GetNowLevelData(Main.Sington().nowlevel + 1).isunlock = true; //解锁后续关卡
         Main.Sington().GetNowLevelData(Main.Sington().nowlevel).isCompleted = true;
         uiCtrl.SetRewardInfo(newStarCount > 0, Main.Sington().GetNowLevelData(level).money, newStarCount, 0, (int)time, ani);
         // The continue button stays hidden until the star animation of length ani is over.

@@ -281,9 +281,9 @@ public class CarParkUICtrl : MonoBehaviour
         {
             ctrls[i].SetActive(false);
         }
-        // Exactly one control scheme is enabled, indexed by the saved "CtrlType" value (default
+        // Exactly one control scheme is enabled, indexed by the saved "vehicleCtrlType" value (default
         // 0). An index outside ctrls throws.
-        ctrls[PlayerPrefs.GetInt("CtrlType", 0)].SetActive(true);
+        ctrls[PlayerPrefs.GetInt("vehicleCtrlType", 0)].SetActive(true);
     }
 
     public void OpenWin()

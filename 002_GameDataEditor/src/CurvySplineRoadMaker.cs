@@ -121,7 +121,7 @@ public class CurvySplineRoadMaker : CurvySplineMeshMaker
             {
                 // Average U of the previous pair. For an even i it uses i-1 and i-2, for an odd i
                 // it uses i-2 and i-3, so both vertices of a pair share one base.
-                float tempUvCaculateBaseOn = (uvs[i - 1 + i % 2].x + uvs[i - 2 + i % 2].x) / 2f;
+                float tempUvCaculateBaseOn = (uvs[i - 1 - i % 2].x + uvs[i - 2 - i % 2].x) / 2f;
                 float tempX = tempUvCaculateBaseOn;
                 if (this.uvMode == SectionVerticalUvMode.ControlPointPosition)
                 {

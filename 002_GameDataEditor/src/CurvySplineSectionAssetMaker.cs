@@ -124,7 +124,7 @@ public class CurvySplineSectionAssetMaker : CurvySplineMeshMaker {
         }
         Vector2[] uv1 = new Vector2[sectionMesh.uv.Length];
         for (int i = 0; i < sectionMesh.uv.Length; i++) {
-            uv[i] = sectionMesh.uv[i];
+            uv1[i] = sectionMesh.uv[i];
         }
         CheckUvRepeation(ref uv1, uvRepeatDirection, UVRepeatDirection.Vertical);
         for (int i = 0; i < sectionMesh.uv.Length; i++) {

@@ -11,7 +11,7 @@ public class FirebaseSington : MonoBehaviour
 
     protected bool firebaseInitialized = false;
 
-    static public bool hasInitialize { get { return false; } }
+    static public bool hasInitialize { get { return _sington != null && _sington.firebaseInitialized; } }
 
 
     static public FirebaseSington Sington()

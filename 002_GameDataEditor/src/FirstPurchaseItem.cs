@@ -265,11 +265,11 @@ public class FirstPurchaseItem : SDKComponent
                 result = false;
             }
             
-            if (result)
+            if (result && isSetMask)
             {
                 mask.GetComponent<RectTransform>().localScale = Vector3.zero;
             }
-            else 
+            else if (isSetMask)
             {
                 mask.GetComponent<RectTransform>().localScale = Vector3.one;
             }

@@ -603,7 +603,7 @@ public class Garage : SDKComponent
 
     private void ChangeColor(NotificationCenter.Notification note)
     {
-        ChangeColor(((CarItemsView)note.sender)._data);
+        ChangeColor(note.sender is ItemBuyButton b ? b.data : ((CarItemsView)note.sender)._data);
     }
 
     private void ChangeColor(GDEItemData targetData)
@@ -616,7 +616,7 @@ public class Garage : SDKComponent
 
     private void ChangeWheel(NotificationCenter.Notification note)
     {
-        ChangeWheel(((CarItemsView)note.sender)._data);
+        ChangeWheel(note.sender is ItemBuyButton b ? b.data : ((CarItemsView)note.sender)._data);
     }
 
     private void ChangeWheel(GDEItemData targetData)

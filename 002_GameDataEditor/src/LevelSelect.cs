@@ -107,8 +107,8 @@ public class LevelSelect : MonoBehaviour
     {
         if (levelList != null)
         {
-            // 20 levels per page: levels 1–20 give page 0 and level 21 gives page 1.
-            pageSelect.nowPage = (Main.Sington().nowlevel - 1) / 20;
+            // The maker's levels per page: at 10, levels 1–10 give page 0 and level 11 gives page 1.
+            pageSelect.nowPage = (Main.Sington().nowlevel - 1) / maker.GetPageCountPer();
         }
     }
     public void Back()
@@ -151,7 +151,7 @@ public class LevelSelect : MonoBehaviour
         int rewardListIndex = 0;
 
         // At most two rewards are shown. With two, the second popup follows the first and carries
-        // backAction. A single reward gets no backAction.
+        // backAction; a single reward's popup carries it.
         if (rewardListIndex < levelReward.Count - 1)
         {
             // Marked as rewarded before the popups, so a rescan skips this level.
@@ -166,7 +166,7 @@ public class LevelSelect : MonoBehaviour
         {
             levelData.hadRewarded = true;
             rewardLevelIcon.SetRewardState(true);
-            OnRewardAnimation(levelReward[rewardListIndex]);
+            OnRewardAnimation(levelReward[rewardListIndex], backAction);
         }
     }
 

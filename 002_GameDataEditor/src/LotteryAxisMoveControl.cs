@@ -149,7 +149,7 @@ public class LotteryAxisMoveControl : LotteryBaseControl
             {
                 if (itemPositionValue - minValue < -itemOffsetValue)
                 {
-                    AdjustPosition(item, clampValue * (int)((itemPositionValue - minValue) / itemOffsetValue));
+                    AdjustPosition(item, -clampValue * (int)((itemPositionValue - minValue) / itemOffsetValue));
                     itemPositionValue = GetPosition(item.position);
                 }
                 if(itemPositionValue + itemOffsetValue <= maxValue)

@@ -6,10 +6,10 @@ using UnityEngine.UI;
 public class NewGames : MonoBehaviour
 {
     //下架插屏广告
-    Button NewsButton;
     /// <summary>
     /// NewsButton is never assigned in the code, so it has to be set before Start runs.
     /// </summary>
+    public Button NewsButton;
     private bool isLoaded;
 
     // Use this for initialization

@@ -115,7 +115,7 @@ public class ParkArea : MonoBehaviour
 					NotificationCenter.DefaultCenter.PostNotification (this, ParkCompleteSendMessge);
 				}
 
-				bar.SetBar (progress);
+				bar.SetBar (progress = time / completeTime);
 
 			} else {
 				// Any side contact or a speed at or above minVelocity restarts the timer.

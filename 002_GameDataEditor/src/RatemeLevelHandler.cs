@@ -176,8 +176,8 @@ public class RatemeLevelHandler : MonoBehaviour {
     }
     public void ShowRatemeDialogWithCheck(UnityAction callBack){
             Debug.Log("ShowRateMeDialogWithCheck : "+ sceneChangeFlagWhileDelay +" canShowDialgoNow : "+canShowDialgoNow+" --> "+Time.time);
-			// No prompt after a scene change, since OnLevelWasLoaded sets this flag and only the
-			// next completed level clears it.
+			// OnLevelWasLoaded sets this flag and CompleteLevelWithoutDialog clears it, so it holds
+			// back only a check made after a scene change without a newly completed level.
 			if(!sceneChangeFlagWhileDelay&&canShowDialgoNow){
                 ShowRatemeDialog();return;
             }

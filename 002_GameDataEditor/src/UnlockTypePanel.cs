@@ -272,7 +272,7 @@ public class UnlockTypePanel : SDKComponent
         // payment.
         if (Main.CheckEnoughtMoney(unLockItem))
         {
-            Main.PayMoeny(unLockItem, true);
+            Main.PayMoeny(unLockItem.coin, true);
             // Not wrapped like the click action, so a throw here skips UnlockSuccess after the
             // money is already paid.
             InvokeAction(isGoldMoney ? goldSuccessAnalyticsAction : coinSuccessAnalyticsAction);

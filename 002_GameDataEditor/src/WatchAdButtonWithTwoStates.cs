@@ -15,14 +15,14 @@ public class WatchAdButtonWithTwoStates : SDKComponent
     public string analyticsKey;
 
     /// <summary>
-    /// Starts unlike adStateFlag's initial false, so if Awake skipped SetAdState, the first check
-    /// still applies the state.
+    /// Starts unlike adStateFlag's initial false. OnEnable applies the state whenever the button is
+    /// enabled, even one disabled at Awake, so the first check after it applies readiness.
     /// </summary>
     public bool preAdStateFalg = true;
     public WatchAdButton onNoAvailable = new WatchAdButton();
     public WatchAdButton OnReward = new WatchAdButton();
 
-    void Awake()
+    void OnEnable()
     {
         if(enabled==true)
             SetAdState();
@@ -91,7 +91,7 @@ public class WatchAdButtonWithTwoStates : SDKComponent
         if (OnReward != null)
         {
             OnReward.Invoke();
-            AnalyticsEvent.CheckLogEvent(isUseAnalytics, () => AnalyticsEvent.LogItemClickEvent(analyticsKey, "ByWatch Ad"));
+            AnalyticsEvent.CheckLogEvent(isUseAnalytics, () => AnalyticsEvent.LogItemSuccessEvent(analyticsKey, "ByWatch Ad"));
         }
     }
     public void NoAd()

@@ -15,6 +15,8 @@ namespace CnControls
     public static class CnInputManager
     {
         static readonly Dictionary<string, List<VirtualAxis>> axes = new Dictionary<string, List<VirtualAxis>>();
+        // A fresh player starts with no virtual axes.
+        static CnInputManager() { UnityHost.Host.onReset += axes.Clear; }
 
         public static void RegisterVirtualAxis(VirtualAxis axis)
         {

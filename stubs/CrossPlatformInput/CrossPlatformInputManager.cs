@@ -11,6 +11,8 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         static readonly Dictionary<string, VirtualAxis> axes = new Dictionary<string, VirtualAxis>();
         static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
+        // A fresh player starts with no virtual axes or buttons.
+        static CrossPlatformInputManager() { UnityHost.Host.onReset += () => { axes.Clear(); buttons.Clear(); }; }
 
         public class VirtualAxis
         {

@@ -78,7 +78,7 @@ namespace PromotSystem
         public float startCheckTime = 0;
         public float currentCheckTime = 0;
 
-        public float TimeValue { get { return Time.time; } }
+        public float TimeValue { get { return Time.realtimeSinceStartup; } }
         public bool requireResourceReady = false;
 
         /// <summary>

@@ -25,11 +25,16 @@ namespace UnityEngine
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
 		internal static IEnumerable<GameObject> LiveObjects() { return s_Objects.Where(g => !g.m_Destroyed && !g.m_IsAsset).ToArray(); }
 
-		internal static void Reset()
+		/// Ends every object; a restart keeps the build's assets (prefabs registered as Resources).
+		internal static void Reset(bool keepAssets = false)
 		{
-			foreach (GameObject go in s_Objects.ToArray()) go.m_Destroyed = true;
-			foreach (GameObject go in s_Objects) foreach (Component c in go.m_Components) c.m_Destroyed = true;
-			s_Objects.Clear();
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				if (keepAssets && go.transform.root.gameObject.m_IsAsset) continue;
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+				s_Objects.Remove(go);
+			}
 			s_PendingDestroy.Clear();
 		}
 

@@ -155,8 +155,14 @@ namespace UnityEngine
 			if (depth > 7) return;
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (IsEngineType(f.DeclaringType) || f.GetValue(target) != null) continue;
+				if (IsEngineType(f.DeclaringType)) continue;
 				Type t = f.FieldType;
+				object cur = f.GetValue(target);
+				if (cur != null)
+				{
+					if (!(cur is Object) && !(cur is string) && !t.IsValueType && cur.GetType().IsDefined(typeof(SerializableAttribute), false)) InitDefaults(cur, depth + 1);
+					continue;
+				}
 				object v = null;
 				if (t == typeof(string)) v = "";
 				else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);

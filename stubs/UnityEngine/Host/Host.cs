@@ -19,6 +19,8 @@ namespace UnityHost
 		public static readonly List<Exception> exceptions = new List<Exception>();
 		public static readonly List<string> openedURLs = new List<string>();
 		public static bool quit;
+		/// Raised by Reset and Restart, for the stand-ins of outside packages whose static state lives as long as the player (virtual input axes).
+		public static event Action onReset;
 
 		/// Ends every object, scene, asset, clock, input and preference: a fresh player.
 		public static void Reset(string prefsFile = null)
@@ -30,12 +32,13 @@ namespace UnityHost
 			Input.Reset();
 			PlayerPrefs.Open(prefsFile);
 			log.Clear(); exceptions.Clear(); openedURLs.Clear(); quit = false;
+			onReset?.Invoke();
 		}
 
-		/// A restart of the game: objects, scenes and clocks go, saved preferences stay.
+		/// A restart of the game: objects, scenes and clocks go; saved preferences and the build's assets stay.
 		public static void Restart()
 		{
-			Engine.Reset();
+			Engine.Reset(true);
 			var scenes = new List<string>(SceneManager.s_BuildList);
 			var builders = new Dictionary<string, Action>(SceneManager.s_Builders);
 			SceneManager.Reset();
@@ -44,6 +47,7 @@ namespace UnityHost
 			Time.Reset();
 			Input.Reset();
 			quit = false;
+			onReset?.Invoke();
 		}
 
 		public static void SetScenes(params string[] buildList) { SceneManager.s_BuildList.Clear(); SceneManager.s_BuildList.AddRange(buildList); }
