@@ -222,7 +222,7 @@ public class CarParkGameRule : MonoBehaviour {
         {
             AnalyticsEvent.LogEventName(Main.Sington().GetUserData().nowScene, " Free Mode");
         } else {
-            AnalyticsEvent.LogEventName(ModeInfo.GetSington().IsInCraneMode ? ("Pipe Level") : "Normal Level :", Main.Sington().nowlevel.ToString());
+            AnalyticsEvent.LogEventName(ModeInfo.GetSington().IsInCraneMode ? ("Pipe Level") : "Normal Level", Main.Sington().nowlevel.ToString());
         }
     }
 

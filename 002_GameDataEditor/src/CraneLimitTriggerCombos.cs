@@ -159,7 +159,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
             flag = true;
         }
         // ok
-        if (backward != null && backward.hitCount > 0 && outputY < 0)
+        if (backward != null && backward.hitCount > 0 && outputY > 0)
         {
             outputY = 0;
             flag = true;

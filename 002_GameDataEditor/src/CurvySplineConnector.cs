@@ -85,7 +85,7 @@ public class CurvySplineConnector : MonoBehaviour
             }
             CurvySplineAdapter.ForceRefresh(target);
         }
-        if (targetConnectType == CurvySplineConnectorType.LastConnectLast)
+        if (connectType == CurvySplineConnectorType.LastConnectLast)
         {
             for (int i = 0; i < additionConnectSpline.ControlPointCount; i++)
             {

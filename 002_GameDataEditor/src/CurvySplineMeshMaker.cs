@@ -199,7 +199,7 @@ public class CurvySplineMeshMaker : MonoBehaviour
 
     public Vector3 GetLocalDirection(CurvySpline spline, Vector3 segmentDirection)
     {
-        return spline.transform.TransformDirection(segmentDirection);
+        return spline.transform.InverseTransformDirection(segmentDirection);
     }
 
     public Vector3 Interpolate(CurvySpline spline, float tf,bool useWorldPosition = false)
@@ -465,10 +465,7 @@ public class CurvySplineMeshMaker : MonoBehaviour
                 normalTmp.AddRange(meshList[i].normals);
                 // Indices are shifted by the vertices of the earlier meshes. With 4 and then 6
                 // vertices, the second mesh's index 0 becomes 4.
-                if (i != 0 && meshList[i - 1] != null)
-                {
-                    totalPointNumBeforeMesh += meshList[i - 1].vertexCount;
-                }
+                totalPointNumBeforeMesh = vect3Tmp.Count - meshList[i].vertexCount;
 
                 for (int j = 0; j < meshList[i].triangles.Length; j++)
                 {

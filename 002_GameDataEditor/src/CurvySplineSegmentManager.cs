@@ -97,11 +97,11 @@ public class CurvySplineSegmentManager : MonoBehaviour {
                 CurvySplineSegment ctrl = targetCurvySpline.InsertAfter(targetCurvySpline.ControlPoints[j]);
                 if (distance >= maxDistance * 2)
                 {
-                    ctrl.position = targetCurvySpline.ControlPoints[j].position + (targetCurvySpline.ControlPoints[j + 1].position - targetCurvySpline.ControlPoints[j].position).normalized * maxDistance;
+                    ctrl.position = targetCurvySpline.ControlPoints[j].position + (targetCurvySpline.ControlPoints[j + 2].position - targetCurvySpline.ControlPoints[j].position).normalized * maxDistance;
                 }
                 else
                 {
-                    ctrl.position = (targetCurvySpline.ControlPoints[j + 1].position + targetCurvySpline.ControlPoints[j].position) / 2;
+                    ctrl.position = (targetCurvySpline.ControlPoints[j + 2].position + targetCurvySpline.ControlPoints[j].position) / 2;
                 }
             }
         }

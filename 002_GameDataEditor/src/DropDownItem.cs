@@ -334,7 +334,7 @@ public class DropDownItem : MonoBehaviour
             }
             else
             {
-                oldParent = transform;
+                oldParent = menuRoot.parent;
             }
         }
         menuBgMask.gameObject.SetActive(topFlag);

@@ -18,8 +18,8 @@ public class GoodTriger : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		// Counts by exact object name, so only colliders named "good" change the total; every
-		// enter and exit posts "GoodChange".
+		// Counts by exact object name, so only colliders named "good" change the total and post
+		// "GoodChange".
 		if (other.gameObject.name == "good")
 		{
 			totleGoods--;

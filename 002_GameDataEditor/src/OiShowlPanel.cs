@@ -18,6 +18,7 @@ public class OiShowlPanel : MonoBehaviour
     void Start()
     {
         NotificationCenter.DefaultCenter.AddObserver(this, "SetButtonState");
+        NotificationCenter.DefaultCenter.AddObserver(this, "OnBuyOil");
         SetButtonState();
         if (warmingAudioSource != null)
         {

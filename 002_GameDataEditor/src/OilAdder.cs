@@ -95,10 +95,10 @@ public class OilAdder : SDKComponent
             // Seconds until the next unit is due; it goes negative once it is overdue.
             float restChanceTime = (float)(lastLifeTime - (DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + DateTime.Now.TimeOfDay.TotalSeconds));
             // A value far above one interval means the stored time is from last year while the
-            // day-of-year clock has wrapped, so one 364-day year is subtracted.
+            // day-of-year clock has wrapped, so last year's length is subtracted.
             if (restChanceTime > oneLifeWaitTime + 10)
             {
-                restChanceTime = (float)(lastLifeTime - (DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + DateTime.Now.TimeOfDay.TotalSeconds) - NotificationCenter.seconds_of_a_day * 364);
+                restChanceTime = (float)(lastLifeTime - (DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + DateTime.Now.TimeOfDay.TotalSeconds) - NotificationCenter.seconds_of_a_day * (DateTime.IsLeapYear(DateTime.Now.Year - 1) ? 366 : 365));
             }
 
             // Overdue by more than one interval, e.g. while the app was closed: grant every whole

@@ -112,7 +112,7 @@ public class PhysicsCast
         bool resultFlag = Physics.Raycast(origin, direction, out hitInfo, maxDistance);
         if (resultFlag && !CheckColliderType(hitInfo.collider, colliderType))
         {
-            return Raycast(hitInfo.point + direction.normalized * nextCastIntervalDistance, direction, out hitInfo , maxDistance, colliderType);
+            return Raycast(hitInfo.point + direction.normalized * nextCastIntervalDistance, direction, out hitInfo , maxDistance - (hitInfo.point - origin).magnitude, colliderType);
         }
         return resultFlag;
     }
@@ -126,7 +126,7 @@ public class PhysicsCast
         bool resultFlag = Physics.Raycast(origin, direction, out hitInfo, maxDistance, layerMask);
         if (resultFlag && !CheckColliderType(hitInfo.collider, colliderType))
         {
-            return Raycast(hitInfo.point + direction.normalized * nextCastIntervalDistance, direction, out hitInfo, maxDistance, layerMask, colliderType);
+            return Raycast(hitInfo.point + direction.normalized * nextCastIntervalDistance, direction, out hitInfo, maxDistance - (hitInfo.point - origin).magnitude, layerMask, colliderType);
         }
         return resultFlag;
     }

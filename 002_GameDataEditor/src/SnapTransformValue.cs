@@ -56,7 +56,7 @@ public class SnapTransformValue : MonoBehaviour {
 			// Truncates toward zero: 0.26 / 0.1 gives 2, so 0.2; the remainder 0.06 is above half
 			// a unit, so 0.1 is added to give 0.3.
 			targetValue =  (int)(targetValue / snapFloatUnit) * snapFloatUnit;
-			if (oldValue - targetValue > snapFloatUnit * 0.5f) {
+			if (oldValue - targetValue >= snapFloatUnit * 0.5f) {
 				targetValue += snapFloatUnit;
 			} 
 			if (oldValue - targetValue < -snapFloatUnit * 0.5f) {

@@ -35,9 +35,9 @@ public class TerrainPlaneSetter : MonoBehaviour
     public void FreshUnit()
     {
         // Example: size 1000 and resolution 513 gives about 1.95 units per sample.
-        targetUnit.x = targetTerrain.terrainData.size.x / targetTerrain.terrainData.heightmapResolution;
+        targetUnit.x = targetTerrain.terrainData.size.x / (targetTerrain.terrainData.heightmapResolution - 1);
         targetUnit.y = targetTerrain.terrainData.size.y;
-        targetUnit.z = targetTerrain.terrainData.size.z / targetTerrain.terrainData.heightmapResolution;
+        targetUnit.z = targetTerrain.terrainData.size.z / (targetTerrain.terrainData.heightmapResolution - 1);
     }
 
     public enum TerrainSetterMode

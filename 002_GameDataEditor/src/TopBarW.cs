@@ -176,12 +176,12 @@ public class TopBarW : Widget
 
     public void OpenNewsPanel()
     {
-        WidgetDialogButtonClick(photosButton, WidgetName.NewsPanel);
+        WidgetDialogButtonClick(newsButton, WidgetName.NewsPanel);
     }
 
     public void OnInfoClicked()
     {
-        WidgetDialogButtonClick(photosButton, WidgetName.InfoContact);
+        WidgetDialogButtonClick(infoButton, WidgetName.InfoContact);
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public class TopBarW : Widget
 
     public void SetAllUnchoosed()
     {
-        ThreeStateButton.SetChoosed(false, dailyButton, dailySpinButton, settingButton, firstPuechaseButton, outletsButton, photosButton);
+        ThreeStateButton.SetChoosed(false, dailyButton, dailySpinButton, settingButton, firstPuechaseButton, outletsButton, photosButton, newsButton, infoButton);
     }
 
     /// <summary>

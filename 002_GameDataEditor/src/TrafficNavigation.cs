@@ -324,7 +324,7 @@ public class TrafficWorldPath : TrafficCrossPath
                     }
                     else
                     {
-                        if(availableCrossList[0].ConnectedCross(point_1.nearstRoad, radis[0]))
+                        if(availableCrossList[1].ConnectedCross(point_1.nearstRoad, radis[0]))
                         {
                             availableCrossList.RemoveAt(0);
                         }

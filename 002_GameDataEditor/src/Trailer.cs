@@ -8,8 +8,8 @@ public class Trailer : MonoBehaviour
     void Start()
     {
         GetComponent<Rigidbody>().centerOfMass = center.localPosition;
-        // The body stays kinematic until Init, so physics does not move it while it is being
-        // placed.
+        // The body stays kinematic until it is connected (ConnectBodyToTruck.ParkOK), so physics
+        // does not move it while it is being placed.
         GetComponent<Rigidbody>().isKinematic = true;
         transform.localPosition = pos;
         transform.localEulerAngles = angle;

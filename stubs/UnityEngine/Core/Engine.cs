@@ -343,6 +343,7 @@ namespace UnityEngine
 				RunCoroutines(Coroutine.Wait.Frame);
 				SceneManager.UpdateAsync();
 				RunPhase("LateUpdate");
+				RunPhase("OnGUI");
 				RunCoroutines(Coroutine.Wait.EndOfFrame);
 				Input.EndFrame();
 			}
