@@ -64,5 +64,6 @@ public class CraneAnimatorNode : MissionNode
 			soundEffect.Stop();
 		}
 		base.MissionComplete();
+		StartNextNodes();
 	}
 }

@@ -32,8 +32,8 @@ public class SimpleMoveDemo : MonoBehaviour {
     public void MoveStep(float stepDelta, bool checkDistance = true) {
         // MoveTowards never overshoots, so a large step lands exactly on the target.
         this.transform.position = Vector3.MoveTowards(this.transform.position, targetPoint.transform.position, stepDelta);
-        // checkDistance is ignored, so the threshold test always runs.
-        if (Vector3.Distance(this.transform.position, targetPoint.transform.position) < thresholdDistance) {
+        // With checkDistance off the threshold test is skipped, so the target stays.
+        if (checkDistance && Vector3.Distance(this.transform.position, targetPoint.transform.position) < thresholdDistance) {
             SetNextPoint();
         }
     }

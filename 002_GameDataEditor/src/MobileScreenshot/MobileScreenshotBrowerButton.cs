@@ -156,7 +156,7 @@ namespace MobileScreenshot
         /// </summary>
         public void ShowScreenshotBrowserWithIndex()
         {
-            MobileScreenshotManager.Instance().Show(elementCount);
+            MobileScreenshotManager.Instance().Show(elementCount - 1);
         }
 
         /// <summary>
