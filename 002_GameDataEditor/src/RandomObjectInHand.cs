@@ -27,13 +27,12 @@ public class RandomObjectInHand : MonoBehaviour
         {
 
             itemIndex = UnityEngine.Random.Range(0, inHandObjects.Length);
-            inHandObjects[itemIndex].SetActive(true);
         }
         else
         {
             itemIndex = -1;
         }
-        // Every other item is switched off. Null slots are skipped.
+        // The chosen item is switched on and every other off. Null slots are skipped.
         for (int i = 0; i < inHandObjects.Length; i++)
         {
             bool flag = i == itemIndex;

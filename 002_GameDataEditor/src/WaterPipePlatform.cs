@@ -39,7 +39,7 @@ public class WaterPipePlatform : EasyPrefabExData
     {
         base.GetExData();
 
-        RegisterValue(pipeDirectionType, "targetType");
+        RegisterValue(pipeDirectionType, "pipeDirectionType");
         RegisterValue(count, "count");
     }
 

@@ -96,8 +96,8 @@ public class WindControl : MonoBehaviour
     {
         // Stores the unwrapped index so the camera check in Update stops refiring.
         currentTargetPositonIndex = targetIndex;
-        // Wraps the camera index; targetPositions needs at least one entry.
-        targetIndex = targetIndex % targetPositions.Count;
+        // Wraps the camera index (-1, no current vehicle, gives the last); targetPositions needs at least one entry.
+        targetIndex = (targetIndex % targetPositions.Count + targetPositions.Count) % targetPositions.Count;
         for (int i = 0; i < windParticleSystem.Length; i++)
         {
             windParticleSystem[i].gameObject.transform.localPosition = targetPositions[targetIndex];

@@ -123,7 +123,7 @@ public class WindLineControl : MonoBehaviour
     {
         if (disableTrailRenders.Count > 0)
         {
-            tempTrailRenderer = disableTrailRenders[Random.Range(0, disableTrailRenders.Count - 1)];
+            tempTrailRenderer = disableTrailRenders[Random.Range(0, disableTrailRenders.Count)];
             disableTrailRenders.Remove(tempTrailRenderer);
             SetTrailRenderEnable(tempTrailRenderer);
         }
@@ -133,7 +133,7 @@ public class WindLineControl : MonoBehaviour
     {
         if (enableTrailRenders.Count > 0)
         {
-            tempTrailRenderer = enableTrailRenders[Random.Range(0, enableTrailRenders.Count - 1)];
+            tempTrailRenderer = enableTrailRenders[Random.Range(0, enableTrailRenders.Count)];
             enableTrailRenders.Remove(tempTrailRenderer);
             SetTrailRenderDisable(tempTrailRenderer);
         }
