@@ -10,7 +10,9 @@ using UnityEngine;
 
 public class IronSource
 {
-    public static IronSource Agent { get; } = new IronSource();
+    public static IronSource Agent { get; private set; } = new IronSource();
+    // A fresh player (the host's reset or restart) starts with a fresh SDK.
+    static IronSource() { UnityHost.Host.onReset += () => Agent = new IronSource(); }
     public static string pluginVersion() => "stand-in";
     public static string unityVersion() => Application.unityVersion;
 

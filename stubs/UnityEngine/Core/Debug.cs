@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static void LogException(Exception exception) { LogException(exception, null); }
 		public static void LogException(Exception exception, Object context)
 		{
-			UnityHost.Host.exceptions.Add(exception);
+			lock (UnityHost.Host.log) UnityHost.Host.exceptions.Add(exception);
 			Write(LogType.Exception, exception.ToString());
 		}
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
@@ -32,7 +32,8 @@ namespace UnityEngine
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			UnityHost.Host.log.Add(type + ": " + text);
+			// Scripts may log from worker threads (task continuations), as in Unity.
+			lock (UnityHost.Host.log) UnityHost.Host.log.Add(type + ": " + text);
 			if (UnityHost.Host.echo) Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
 			Application.RaiseLog(text, type);
 		}
