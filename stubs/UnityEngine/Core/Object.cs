@@ -24,7 +24,8 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
+		// A component made with `new` has no object behind it and equals null too, as in Unity.
+		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed || o is Component c && c.m_GameObject == null; }
 		public static bool operator ==(Object x, Object y)
 		{
 			bool xn = IsNull(x), yn = IsNull(y);
