@@ -53,12 +53,7 @@ public class CraneAndPipeTests
 	/// The level scene's game rule and its UI controller, as the crane level holds them.
 	void Scene(bool editorLevel = true)
 	{
-		IronSource.Agent.rewardedVideoAvailable = false;
-		var ads = new GameObject("ads");
-		ads.SetActive(false);
-		ads.AddComponent<IronSourceAdsManagers>().ironSourceEventsPrefab = Make.Add<IronSourceEvents>();
-		ads.SetActive(true);
-		Make.Add<SDKManager>().appInfos = Make.Add<AppInfos>();
+		LevelScene.Ads();
 		var root = new GameObject("GameRule");
 		root.SetActive(false);
 		rule = root.AddComponent<CarParkGameRule>();

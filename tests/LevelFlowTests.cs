@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using DarkTonic.MasterAudio;
 using UnityHost;
 using Xunit;
+using static LevelScene;
 
 public class LevelFlowTests
 {
@@ -16,71 +17,11 @@ public class LevelFlowTests
 
 	public LevelFlowTests()
 	{
-		Make.Fresh();
-		Host.SetScenes("Level", "Loading", "Garage", "Cover", "SceneSelect", "scene1");
-		Host.RegisterResource("changer", new GameObject("changer").AddComponent<ChangeScene>().gameObject);
-		PlayerPrefs.SetInt("ShowGarageTip1", 1);
-		TimeManager.scale = 1;
-		MasterAudio.PlayedSounds.Clear();
 		Firebase.Analytics.FirebaseAnalytics.events.Clear();
-		IronSource.Agent.rewardedVideoAvailable = false;
-		var ads = new GameObject("ads");
-		ads.SetActive(false);
-		ads.AddComponent<IronSourceAdsManagers>().ironSourceEventsPrefab = Make.Add<IronSourceEvents>();
-		ads.SetActive(true);
-		Make.Add<SDKManager>().appInfos = Make.Add<AppInfos>();
-		var rate = new GameObject("RatemeLevelHandler");
-		Host.RegisterResource("RatemeLevelHandler", rate);
-		rate.AddComponent<RatemeLevelHandler>();
+		LevelScene.Fresh();
 	}
 
-	/// Every UI reference the level scene's inspector fills: texts, panels, images, reward rows.
-	static void Fill(object o, Transform parent)
-	{
-		foreach (var f in o.GetType().GetFields().Where(f => f.GetValue(o) == null || f.GetValue(o) is GameObject[] { Length: 0 } || f.FieldType == typeof(RewardInfo)))
-		{
-			var t = f.FieldType;
-			object v = t == typeof(GameObject) ? Hidden(f.Name)
-				: t == typeof(RewardInfo) ? new RewardInfo { rewardTotal = Make.Add<Text>(f.Name, parent) }
-				: t == typeof(Transform) ? new GameObject(f.Name).transform
-				: t == typeof(GameObject[]) ? new[] { new GameObject(f.Name) }
-				: typeof(Graphic).IsAssignableFrom(t) || typeof(Selectable).IsAssignableFrom(t) || t == typeof(RectTransform) ? Make.Add<RectTransform>(f.Name, parent).gameObject.AddComponent(t)
-				: null;
-			if (v != null) f.SetValue(o, v);
-		}
-	}
-
-	static GameObject Hidden(string name)
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	/// The level scene: game rule and UI controller, the arrow, the camera, as the scene holds them.
-	void Scene(ModeTypes mode, int level = 1)
-	{
-		ModeInfo.GetSington().nowModeType = mode;
-		Main.Sington().nowlevel = level;
-		var root = new GameObject("GameRule");
-		root.SetActive(false);
-		rule = root.AddComponent<CarParkGameRule>();
-		ui = root.AddComponent<CarParkUICtrl>();
-		Fill(ui, root.transform);
-		ui.gameRule = rule;
-		rule.uiCtrl = ui;
-		rule.startBlackImage = Make.Add<Image>("black", root.transform);
-		rule.missionArrow = new GameObject("arrow");
-		rule.missionArrow.transform.SetParent(Make.Add<MissionArrow>("MissionArrow").transform);
-		var cam = Hidden("camera");
-		new GameObject("AnchorPoint").transform.SetParent(cam.transform);
-		rule.followCamera = cam.AddComponent<SmoothFollow>();
-		cam.SetActive(true);
-		rule.cameraList = Make.Add<VehicleTypeCameraList>("cameras");
-		rule.cameraList.dataList.Add(new VehicleTypeCameraData { cameraName = { "Camera1" } });
-		Fill(rule, root.transform);
-		root.SetActive(true);
-	}
+	void Scene(ModeTypes mode, int level = 1) => (rule, ui) = LevelScene.Scene(mode, level);
 
 	/// A level prefab "Level/Level" + n: a mission handle with its nodes, started by RoadMapCreator.
 	static GameObject LevelPrefab(int n, params Type[] nodes)
@@ -112,23 +53,6 @@ public class LevelFlowTests
 		Host.Run(seconds);
 		Host.Send(UnityEngine.Object.FindObjectOfType<EndTriger>().gameObject, "OnTriggerEnter", Player());
 		Host.Run(5);
-	}
-
-	/// The player's car as its prefab holds it: body, controller, vehicle type and the "ParkCube" box.
-	static VehicleType Car(Vector3 at)
-	{
-		var go = Hidden("car");
-		go.tag = "Player";
-		go.transform.position = at;
-		go.AddComponent<Rigidbody>();
-		var type = go.AddComponent<VehicleType>();
-		type.targetVehicle = go.AddComponent<RCCCarControllerV2>();
-		type.targetVehicle.canControl = true;
-		type.vehicleTypeId = type;
-		go.AddComponent<PartyBus>();
-		Make.Add<BoxCollider>("ParkCube", go.transform);
-		go.SetActive(true);
-		return type;
 	}
 
 	static bool TweenFailed() { return Host.log.Any(l => l.Contains("killed after an error")); }

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityHost;
 using Xunit;
+using static LevelScene;
 
 public class TruckMissionTests
 {
@@ -15,20 +16,7 @@ public class TruckMissionTests
 
 	public TruckMissionTests()
 	{
-		Make.Fresh();
-		Host.SetScenes("Level", "Loading", "Garage", "Cover", "SceneSelect", "scene1");
-		Host.RegisterResource("changer", new GameObject("changer").AddComponent<ChangeScene>().gameObject);
-		PlayerPrefs.SetInt("ShowGarageTip1", 1);
-		TimeManager.scale = 1;
-		MasterAudio.PlayedSounds.Clear();
-		IronSource.Agent.rewardedVideoAvailable = false;
-		var ads = Hidden("ads");
-		ads.AddComponent<IronSourceAdsManagers>().ironSourceEventsPrefab = Make.Add<IronSourceEvents>();
-		ads.SetActive(true);
-		Make.Add<SDKManager>().appInfos = Make.Add<AppInfos>();
-		var rate = new GameObject("RatemeLevelHandler");
-		Host.RegisterResource("RatemeLevelHandler", rate);
-		rate.AddComponent<RatemeLevelHandler>();
+		LevelScene.Fresh();
 		truckId = Hidden("TruckId").AddComponent<VehicleType>();
 		truckId.Reset();   // the id asset, as the editor's Reset left it: its own id
 		var park = new GameObject("ParkInfo");
@@ -36,71 +24,10 @@ public class TruckMissionTests
 		Host.RegisterResource("ParkInfo", park);
 	}
 
-	static GameObject Hidden(string name, Transform parent = null)
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent, false);
-		return go;
-	}
+	void Scene(ModeTypes mode) => (rule, ui) = LevelScene.Scene(mode, cameraVehicle: truckId, rewardRows: false);
 
-	/// Every UI reference the level scene's inspector fills.
-	static void Fill(object o, Transform parent)
-	{
-		foreach (var f in o.GetType().GetFields().Where(f => f.GetValue(o) == null || f.GetValue(o) is GameObject[] { Length: 0 }))
-		{
-			var t = f.FieldType;
-			object v = t == typeof(GameObject) ? Hidden(f.Name)
-				: t == typeof(RewardInfo) ? new RewardInfo { rewardTotal = Make.Add<Text>(f.Name, parent) }
-				: t == typeof(Transform) ? new GameObject(f.Name).transform
-				: t == typeof(GameObject[]) ? new[] { new GameObject(f.Name) }
-				: typeof(Graphic).IsAssignableFrom(t) || typeof(Selectable).IsAssignableFrom(t) || t == typeof(RectTransform) ? Make.Add<RectTransform>(f.Name, parent).gameObject.AddComponent(t)
-				: null;
-			if (v != null) f.SetValue(o, v);
-		}
-	}
-
-	/// The level scene: game rule, UI controller, arrow, camera and camera list.
-	void Scene(ModeTypes mode)
-	{
-		ModeInfo.GetSington().nowModeType = mode;
-		Main.Sington().nowlevel = 1;
-		var root = Hidden("GameRule");
-		rule = root.AddComponent<CarParkGameRule>();
-		ui = root.AddComponent<CarParkUICtrl>();
-		Fill(ui, root.transform);
-		ui.gameRule = rule;
-		rule.uiCtrl = ui;
-		rule.startBlackImage = Make.Add<Image>("black", root.transform);
-		rule.missionArrow = new GameObject("arrow");
-		rule.missionArrow.transform.SetParent(Make.Add<MissionArrow>("MissionArrow").transform);
-		var cam = Hidden("camera");
-		new GameObject("AnchorPoint").transform.SetParent(cam.transform);
-		rule.followCamera = cam.AddComponent<SmoothFollow>();
-		cam.SetActive(true);
-		rule.cameraList = Make.Add<VehicleTypeCameraList>("cameras");
-		rule.cameraList.dataList.Add(new VehicleTypeCameraData { cameraName = { "Camera1" }, vehicleTypeId = truckId });
-		Fill(rule, root.transform);
-		root.SetActive(true);
-	}
-
-	/// The player's vehicle as its prefab holds it: body, controller, type, "Connect" and "ParkCube".
-	VehicleType Car(string name, Vector3 at, VehicleType id = null)
-	{
-		var go = Hidden(name);
-		go.tag = "Player";
-		go.transform.position = at;
-		go.AddComponent<Rigidbody>();
-		var type = go.AddComponent<VehicleType>();
-		type.targetVehicle = go.AddComponent<RCCCarControllerV2>();
-		type.targetVehicle.canControl = true;
-		type.vehicleTypeId = id ?? truckId;
-		go.AddComponent<PartyBus>();
-		new GameObject("Connect").transform.SetParent(go.transform, false);
-		Make.Add<BoxCollider>("ParkCube", go.transform);
-		go.SetActive(true);
-		return type;
-	}
+	/// The player's vehicle as its prefab holds it, with a "Connect" point; a truck unless id says otherwise.
+	VehicleType Car(string name, Vector3 at, VehicleType id = null) => LevelScene.Car(at, name, id ?? truckId, connect: true);
 
 	static ParkArea Area(string name, Transform parent, Vector3 at)
 	{
@@ -137,7 +64,7 @@ public class TruckMissionTests
 		tip.anims = new GetRewardAnim[0];
 		tip.particl = new GameObject[0];
 		var mission = Widget<MissionW>(db, WidgetName.MissionPanel);
-		Fill(mission, mission.transform);
+		Fill(mission, mission.transform, rewardRows: false);
 		Make.Add<WidgetManager>("Widgets").database = db;
 		var guide = Hidden("Guide");
 		guide.AddComponent<Guider>();
