@@ -51,8 +51,6 @@ public class StartAndAdsTests
 	/// Static state of the services that outlives Host.Reset, as a new run of the game has it.
 	static void ResetServices()
 	{
-		foreach (var f in typeof(IronSource).GetFields(All & ~BindingFlags.Static))
-			if (f.FieldType == typeof(bool)) f.SetValue(Agent, false); else if (f.GetValue(Agent) is IList l) l.Clear();
 		foreach (var f in typeof(IronSourceEvents).GetFields(All))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		Set(typeof(SDKManager), "firstInit", true);
