@@ -660,9 +660,9 @@ public class LotteryAndBonusTests
 		var saved = new Texture2D(2, 2, TextureFormat.RGB24, false);
 		saved.LoadImage(File.ReadAllBytes(shot.path));
 		Assert.Equal((320, 176), (saved.width, saved.height));
-		// The logo sits in the corner the anchor gives (LowerRight: the last columns and rows).
-		Assert.True(saved.GetPixel(316, 172).r > 0.8f && saved.GetPixel(316, 172).g < 0.2f);
-		Assert.True(saved.GetPixel(300, 172).r < 0.2f && saved.GetPixel(316, 4).r < 0.2f);
+		// The logo sits in the corner the anchor gives (LowerRight: the last columns, the first rows, row 0 the bottom).
+		Assert.True(saved.GetPixel(316, 4).r > 0.8f && saved.GetPixel(316, 4).g < 0.2f);
+		Assert.True(saved.GetPixel(300, 4).r < 0.2f && saved.GetPixel(316, 172).r < 0.2f);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -73,6 +73,7 @@ public class SettingsAndSoundTests
 			var c = Make.Add<Cover>();
 			c.sound = On("sound", c.OnSound);
 			c.music = On("music", c.OnMusic);
+			Make.Add<UITween>("settingPanel").id = "Setting";
 		});
 		var cover = Find<Cover>();
 		Make.Click(cover.sound);
@@ -91,6 +92,13 @@ public class SettingsAndSoundTests
 		Make.Click(cover.sound);
 		Assert.Equal(1f, MasterAudio.MasterVolumeLevel);
 		Assert.False(SoundSetting.MixerMuted);
+
+		// The settings panel closed by its close button opens again on the next tap.
+		var panel = Find<UITween>();
+		cover.OnSetting();
+		cover.OnCloseSetting();
+		cover.OnSetting();
+		Assert.True(panel.isShow);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -100,6 +100,15 @@ public class SplineAndTrafficTests : IDisposable
 		Assert.Equal(new[] { -1.5f, 2.5f }, mesh.uv.Take(2).Select(u => u.y));
 		Assert.Same(mesh, road.GetComponent<MeshCollider>().sharedMesh);
 		Assert.False(road.targetCurvySpline.enabled);
+
+		// By default the strip spreads along each control point's right, also where the road turns.
+		var bend = Spline("bend", V(0, 0, 0), V(0, 0, 10), V(10, 0, 10));
+		bend.ControlPoints[1].transform.eulerAngles = bend.ControlPoints[2].transform.eulerAngles = V(0, 90, 0);
+		var turn = Maker<CurvySplineRoadMaker>(bend);
+		turn.roadWidth = 4;
+		var strip = Built(turn).vertices;
+		Near(V(10, 0, 12), strip[strip.Length - 2]);
+		Near(V(10, 0, 8), strip[strip.Length - 1]);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -171,6 +180,10 @@ public class SplineAndTrafficTests : IDisposable
 		road.ExtrusionParameter = 5;
 		Assert.Equal(10, Built(road).vertexCount);
 		Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f, 1 }, road.meshSegmentPointTfs);
+		var uneven = Maker<CurvySplineRoadMaker>(Spline("uneven", V(0, 0, 0), V(0, 0, 5), V(0, 0, 20)));
+		uneven.Extrusion = MeshSegmentExtrusion.FixedDistance;
+		uneven.ExtrusionParameter = 5;
+		Assert.Equal(new[] { 0f, 5, 10, 15, 20 }, Built(uneven).vertices.Where((v, i) => i % 2 == 0).Select(v => v.z));
 		road.Extrusion = MeshSegmentExtrusion.FixedF;
 		road.ExtrusionParameter = 0.3f;
 		road.FromTF = 0.5f;

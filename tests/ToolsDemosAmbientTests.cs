@@ -444,6 +444,8 @@ public class ToolsDemosAmbientTests
 		var weather = Build<WeatherCtrl>(w => { w.sky = new Material(Shader.Find("Skybox")); w.snow1 = Go("s1"); w.snow2 = Go("s2"); w.snow1.SetActive(false); w.snow2.SetActive(false); });
 		weather.SetSmallSnow(); Assert.True(weather.snow1.activeSelf && !weather.snow2.activeSelf);
 		weather.SetBigSnow(); Assert.True(weather.snow2.activeSelf);
+		weather.SetSmallSnow(); Assert.True(weather.snow1.activeSelf && !weather.snow2.activeSelf);
+		weather.SetNormal(); Assert.True(!weather.snow1.activeSelf && !weather.snow2.activeSelf);
 
 		var root = Go("lights");
 		var lamps = Enumerable.Range(0, 4).Select(i => { var l = Go("l" + i, root.transform).AddComponent<FlashLight>(); l.onItem = Go("on", l.transform); l.offItem = Go("off", l.transform); return l; }).ToArray();

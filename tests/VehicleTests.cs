@@ -639,7 +639,6 @@ public class VehicleTests : IDisposable
 		check.isAxisTouchButton = true;
 		Hud();
 		Host.Frame();
-		check.useOil = true;
 		Host.Run(0.5f);
 		Assert.Equal(1f, User.gameOil);
 
@@ -653,6 +652,9 @@ public class VehicleTests : IDisposable
 		Assert.Equal((true, false), (Popup().garageButton.activeSelf, Popup().buyButtonMask.activeSelf));
 		Host.Run(1f);
 		Assert.Single(Object.FindObjectsOfType<OilAddCanvas>());
+		// Filled while it is open, the popup masks its purchase buttons.
+		Oil.WatchADsdPlayerLife(100);
+		Assert.True(Popup().buyButtonMask.activeSelf && Popup().cashButtonMask.activeSelf);
 	}
 
 	[Fact]

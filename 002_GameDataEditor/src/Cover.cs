@@ -55,8 +55,6 @@ public class Cover : SDKComponent
 
     public void OnSetting()
     {
-        // OnCloseSetting does not clear this flag, so after it the next OnSetting call plays the
-        // hide tween again.
         if (!isSettingOpen)
         {
             isSettingOpen = true;
@@ -71,6 +69,7 @@ public class Cover : SDKComponent
 
     public void OnCloseSetting()
     {
+        isSettingOpen = false;
         UITween.HideTween("Setting");
     }
 

@@ -283,13 +283,13 @@ public class CurvySplineMeshMaker : MonoBehaviour
                         {
                             // The start goes through the distance mapping so that later points sit
                             // at even distances from it.
-                            float dist = Spline.TFToDistance(FromTF);
-                            tf = Spline.DistanceToTF(dist);
+                            float dist = FromTF * Spline.Length;
+                            tf = dist / Spline.Length;
                             while (tf < ToTF)
                             {
                                 tfs.Add(tf);
                                 dist += ExtrusionParameter;
-                                tf = Spline.DistanceToTF(dist);
+                                tf = dist / Spline.Length;
                             }
                         }
                         break;

@@ -60,9 +60,7 @@ public class CurvySplineRoadMaker : CurvySplineMeshMaker
             if (this.pointDirectionType == PointDirectionType.SegmentControlPoint)
             {
                 var cp = CurvySplineAdapter.TfToSegment(targetCurvySpline, tempTfValue);
-                // In this mode rightDir is used straight in local terms and is never turned into
-                // spline space like the other modes.
-                rightDir = cp.transform.InverseTransformDirection(cp.transform.right);
+                rightDir = targetCurvySpline.transform.InverseTransformDirection(cp.transform.right);
             }
             else
             {

@@ -206,6 +206,7 @@ public class OilAdder : SDKComponent
                 {
                     Main.Sington().GetUserData().gameOil = Main.Sington().GetUserData().MaxOil;
                 }
+                NotificationCenter.DefaultCenter.PostNotification(this, "CheckBuyState");
             }
 
         }
@@ -227,6 +228,7 @@ public class OilAdder : SDKComponent
             {
                 Main.Sington().GetUserData().gameOil = Main.Sington().GetUserData().MaxOil;
             }
+            NotificationCenter.DefaultCenter.PostNotification(this, "CheckBuyState");
         }
     }
 

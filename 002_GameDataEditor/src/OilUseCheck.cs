@@ -19,8 +19,6 @@ public class OilUseCheck : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Always off at start, so nothing happens until another component sets useOil.
-        useOil = false;
         if (isAxisTouchButton)
         {
             axisTouchButton = GetComponent<AxisTouchButton>();

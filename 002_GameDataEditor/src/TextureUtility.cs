@@ -132,14 +132,12 @@ public class TextureUtility : MonoBehaviour {
 		}else{
 			bigX = big.width - small.width + smallX;
 		}
-		// Lower anchors put the logo at the highest y rows, and upper anchors at y 0. Because
-		// Unity's y axis points up, this places the logo vertically opposite to the anchor name.
 		if(anchor == TextAnchor.LowerLeft || anchor == TextAnchor.LowerCenter || anchor == TextAnchor.LowerRight){
-			bigY = big.height - small.height + smallY;
+			bigY = smallY;
 		}else if(anchor == TextAnchor.MiddleLeft || anchor == TextAnchor.MiddleCenter || anchor == TextAnchor.MiddleRight){
 			bigY = (big.height - small.height) / 2 + smallY;
 		}else{
-			bigY = smallY;
+			bigY = big.height - small.height + smallY;
 		}
 	} 
 

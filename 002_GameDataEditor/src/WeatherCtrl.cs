@@ -11,14 +11,16 @@ public class WeatherCtrl : MonoBehaviour {
 	
     public void SetNormal()
     {
-        // Only the skybox exposure changes here; the snow objects keep their current state.
         sky.SetFloat("_Exposure", 1.73f);
+        snow1.SetActive(false);
+        snow2.SetActive(false);
     }
 
     public void SetSmallSnow()
     {
         sky.SetFloat("_Exposure", 1.15f);
         snow1.SetActive(true);
+        snow2.SetActive(false);
     }
 
     public void SetBigSnow()
