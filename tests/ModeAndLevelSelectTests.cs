@@ -94,6 +94,18 @@ public class ModeAndLevelSelectTests
 
 	static bool Selected(ModeSelectBaseButton b) { return b.selectFlags[0].activeSelf && !b.unSelectFlags[0].activeSelf; }
 
+	/// The message box prefab "Dialog" and the window it opens in.
+	static void RegisterDialog()
+	{
+		UI("FWindow");
+		var dialog = UI("Dialog").AddComponent<InfoWindowsCtrl>();
+		dialog.info = Make.Add<Text>("info", dialog.transform);
+		dialog.ok = UI("ok", dialog.transform);
+		dialog.yes = UI("yes", dialog.transform);
+		dialog.no = UI("no", dialog.transform);
+		Host.RegisterResource("Dialog", dialog.gameObject);
+	}
+
 	[Fact]
 	public void ModeSelectPlaysTheChosenTruckModeWhichStaysAfterARestart()
 	{
@@ -187,13 +199,7 @@ public class ModeAndLevelSelectTests
 		Assert.True(crane.unLockType.coinUnlockRoot.activeSelf);
 		Assert.Equal("500", crane.unLockType.coinPriceText.text);
 
-		UI("FWindow");
-		var dialog = UI("Dialog").AddComponent<InfoWindowsCtrl>();
-		dialog.info = Make.Add<Text>("info", dialog.transform);
-		dialog.ok = UI("ok", dialog.transform);
-		dialog.yes = UI("yes", dialog.transform);
-		dialog.no = UI("no", dialog.transform);
-		Host.RegisterResource("Dialog", dialog.gameObject);
+		RegisterDialog();
 		Main.Sington().GetUserData().money = 400;
 		crane.unLockType.UnLockByCashBuy();
 		Assert.False(ModeInfo.GetSington().CranesIsUnlock);
@@ -207,6 +213,36 @@ public class ModeAndLevelSelectTests
 		Assert.Equal("Crane Unlocked", crane.unlockStateDescribleText.text);
 		Assert.True(crane.hasUnLockStateItems[0].activeSelf && !crane.lockStateItems[0].activeSelf);
 		Assert.True(ModeInfo.GetSington().IsInCraneMode);
+		Assert.Equal("ingame", LoadedThroughLoading());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void FreeRideUnlocksForItsPriceAndPlaysTheFreeModeInIngame()
+	{
+		Widgets(WidgetName.ModesSelectPanel);
+		var panel = ModePanel(out var level, out var crane, out var truck, p => { ModeButton<ModeSelect_FreeRide>(p, "FreeRide", 3); p.GetModeList(); });
+		var free = (ModeSelect_FreeRide)panel.modeList[3];
+		Host.Frame();
+		WidgetManager.Instance.Push(WidgetName.ModesSelectPanel, false);
+		panel.OnModeSelect(free);
+		Assert.Equal("Unlock FreeRide Now?", free.unlockStateDescribleText.text);
+
+		RegisterDialog();
+		Main.Sington().GetUserData().money = 400;
+		free.unLockType.UnLockByCashBuy();
+		Assert.False(ModeInfo.GetSington().FreeIsUnlock);
+		Assert.Equal(400, Main.Sington().GetUserData().money);
+
+		Main.Sington().GetUserData().money = 600;
+		free.unLockType.UnLockByCashBuy();
+		Assert.True(free.isUnlock);
+		Assert.Equal(100, Main.Sington().GetUserData().money);
+		Assert.Equal("FreeRide Unlocked", free.unlockStateDescribleText.text);
+
+		panel.OnPlayCurrentSeelctMode();
+		Assert.True(ModeInfo.GetSington().IsInFreeMode);
+		Assert.Null(WidgetManager.Instance.GetWidget(WidgetName.ModesSelectPanel));
 		Assert.Equal("ingame", LoadedThroughLoading());
 		Assert.Empty(Host.exceptions);
 	}

@@ -9,6 +9,7 @@ public class ModeInfo : MonoBehaviour
     private const string CareerModeKey = "CareerIsUnlock";
     private const string CraneModeKey = "CraneIsUnlock";
     private const string TruckModeKey = "TruckIsUnlock";
+    private const string FreeModeKey = "FreeIsUnlock";
     private const string NowTypeKey = "NowTypeIndex";
 
     ModeTypes _nowModeType;
@@ -68,6 +69,18 @@ public class ModeInfo : MonoBehaviour
         set
         {
             PlayerPrefs.SetInt(TruckModeKey, value ? 1 : 0);
+        }
+    }
+
+    public bool FreeIsUnlock
+    {
+        get
+        {
+            return PlayerPrefs.GetInt(FreeModeKey, 0) != 0 ? true : false;
+        }
+        set
+        {
+            PlayerPrefs.SetInt(FreeModeKey, value ? 1 : 0);
         }
     }
 
