@@ -76,18 +76,24 @@ public class LotteryAndBonusTests
 		return seen;
 	}
 
-	static LotteryAxisMoveControl Reel(List<LotteryBaseElement.ViewData> prizes)
+	/// A reel wheel with its tile prefab under root.
+	static LotteryAxisMoveControl Wheel(Transform root)
 	{
-		var root = UI("wheel");
-		var reel = UI("reel", root.transform).transform;
-		var c = Build<LotteryAxisMoveControl>(a =>
+		var reel = UI("reel", root).transform;
+		return Build<LotteryAxisMoveControl>(a =>
 		{
 			a.axisMoveRoot = a.itemsParent = reel;
-			a.centerPivot = UI("center", root.transform).transform;
-			a.minLimit = UI("min", root.transform).transform;
-			a.maxLimit = UI("max", root.transform).transform;
+			a.centerPivot = UI("center", root).transform;
+			a.tempPivot = UI("pivot", root).transform;
+			a.minLimit = UI("min", root).transform;
+			a.maxLimit = UI("max", root).transform;
 			a.itemPrefab = Tile<LotteryAxisMoveElement>(reel);
-		}, root.transform);
+		}, root);
+	}
+
+	static LotteryAxisMoveControl Reel(List<LotteryBaseElement.ViewData> prizes)
+	{
+		var c = Wheel(UI("wheel").transform);
 		Host.Frame();
 		c.SetDatas(prizes);
 		return c;
@@ -543,6 +549,38 @@ public class LotteryAndBonusTests
 		NotificationCenter.DefaultCenter.PostNotification(null, "FreshRedPointSymbol");
 		Host.Run(3.1f);
 		Assert.False(bar.dailyButton.redPoint.gameObject.activeSelf);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void TopBar_DailySpinOpensTheLotteryWhoseWheelPaysThePrizeAndRepeatsItNextTime()
+	{
+		db = ScriptableObject.CreateInstance<WidgetDatabase>();
+		Panel(WidgetName.SpinPrizeWheelPanel, go => go.GetComponent<DailyLotteryReward>().lottery = Wheel(go.transform), typeof(DailyLotteryReward));
+		var w = Widgets();
+		var bar = TopBar();
+		Host.Frame(2);
+		Make.Click(bar.dailySpinButton._button);
+		var wheel = w.GetTopWidget().GetComponent<DailyLotteryReward>().lottery;
+		Assert.Equal(GDEDataExtensions.GetKeysList<GDELotteryData>(), wheel.viewDatas.Select(d => d.key));
+		Assert.Equal(18, wheel.items.Count);
+
+		var user = Main.Sington().GetUserData();
+		int money = user.money;
+		UnityEngine.Random.InitState(7);
+		wheel.StartAction();
+		var prize = wheel.viewDatas[wheel.targetElementIndex];
+		Host.Run(wheel.duration + wheel.delayInvokeRewardTime + 0.2f);
+		Assert.Equal(GDEItemTypeDataKeys.CashPack.ToString(), prize.unLockItem.itemType.Key);
+		Assert.Equal(money + prize.unLockItem.coin, user.money);
+		Assert.Equal(prize.repeatbility, DailyLotteryReward.HasGotRewardIndex);
+
+		Make.Click(bar.dailySpinButton._button);
+		Host.Run(0.7f);
+		Assert.Null(w.GetTopWidget());
+		Make.Click(bar.dailySpinButton._button);
+		wheel = w.GetTopWidget().GetComponent<DailyLotteryReward>().lottery;
+		Assert.Equal(new Vector3(0, 1, 1), wheel.actionRateList[wheel.viewDatas.FindIndex(d => d.key == prize.key)]);
 		Assert.Empty(Host.exceptions);
 	}
 
