@@ -91,7 +91,7 @@ public class MissionChainTests
 		Assert.Same(handle, nodes[1].missionHandle);
 
 		handle.loadPath = "Missing/";
-		Assert.Throws<ArgumentException>(() => handle.LoadNode());
+		handle.LoadNode();
 		Assert.Contains(Host.log, l => l.Contains("Can not find Node Prefab:Missing/NodeA"));
 	}
 }

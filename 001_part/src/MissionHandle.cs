@@ -79,7 +79,10 @@ public class MissionHandle : MonoBehaviour {
 			// only logged.
 			Object obj=Resources.Load(loadPath+nodesSave[i].name);
 			if(obj==null)
+			{
 				Debug.LogError("Can not find Node Prefab:"+loadPath+nodesSave[i].name);
+				continue;
+			}
 			GameObject obj2=InstantiateNode(obj) as GameObject;
 			MissionNode mn=obj2.GetComponent<MissionNode>();
 			// Position and angles were saved in world space but scale in local space, which is why
