@@ -512,11 +512,26 @@ public class VehicleTests : IDisposable
 		Assert.Equal(Vector3.zero, cam.localPosition);
 		rig.ChangeCameraByName("Far", false);
 		Assert.Equal("other", rig.target.name);
+		Assert.Equal(rig.target.position, rig.transform.position);
 		rig.ShakeCamera(0.3f);
 		Host.Frame(3);
 		Assert.NotEqual(Vector3.zero, cam.localPosition);
 		Host.Run(0.4f);
 		Assert.Equal(Vector3.zero, cam.localPosition);
+	}
+
+	[Fact]
+	public void SmoothFollowFindsItsTargetAgainAfterACutWithoutOne()
+	{
+		var car = new GameObject("car").transform;
+		var rig = Rig(car, new SmoothFollowData { name = "Far", distance = 10 });
+		rig.ChangeCameraByName("Far", false);
+		rig.ChangeTargetNow(null);
+		rig.ChangeCameraByName("Far", false);
+		rig.ChangeTargetNow(car);
+		car.position = new Vector3(5, 0, 0);
+		Host.Frame();
+		Assert.Equal(car.position, rig.transform.position);
 	}
 
 	[Fact]

@@ -24,6 +24,7 @@ public class SmoothFollow : MonoBehaviour
             {
                 // Clears the cache so a later target always re-resolves.
                 _viewTarget = null;
+                cacheTarget = null;
                 return _viewTarget;
             }
             //如果发生变化,则更新目标
@@ -182,6 +183,12 @@ public class SmoothFollow : MonoBehaviour
             // is clear.
             oldDistance = nowFollowData.distance;
 
+            if (nextTarget != null)
+            {
+                target = nextTarget;
+                nextTarget = null;
+            }
+
             if (!smooth)
             {
                 // Hard cut. Snapping passes place the rig and anchor at the target pose. A pass
@@ -194,12 +201,6 @@ public class SmoothFollow : MonoBehaviour
                 // not from the previous view.
                 wantAngle = this.transform.eulerAngles;
                 wantPosition = this.transform.Find("AnchorPoint").transform.localPosition;
-            }
-
-            if (nextTarget != null)
-            {
-                target = nextTarget;
-                nextTarget = null;
             }
             Debug.Log("changeto" + nowFollowData.name);
 
