@@ -86,7 +86,7 @@ public class AnimatorViewTargetPath : EasyPrefabExData
 		if (applyRotation)
 		{
 			viewTarget.rotation = Quaternion.LookRotation(CurvySplineAdapter.TfToForward(spline, nowTf));
-			viewTarget.Rotate(rotationAdjustOffset, Space.World);
+			viewTarget.Rotate(rotationAdjustOffset, rotationAdjustSpace);
 		}
 	}
 }
