@@ -38,9 +38,8 @@ public class ApplyLayout : MonoBehaviour
     public bool GetIsChanged()
     {
         currentactiveNum = 0;
-        // Loops over layouts.Count but indexes items, so items must hold at least as many entries
-        // as layouts.
-        for (int i = 0; i < layouts.Count; i++)
+        // Loops over items.Count and counts the active items.
+        for (int i = 0; i < items.Count; i++)
         {
             if (items[i].gameObject.activeSelf || items[i].gameObject.activeInHierarchy)
             {
