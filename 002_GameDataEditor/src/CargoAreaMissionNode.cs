@@ -54,6 +54,7 @@ public class CargoAreaMissionNode : MissionNode
             if (targetCargoZone == null)
             {
                 Debug.LogError("Error : can not find target vehilce cargo area zone");
+                return;
             }
 
             transform.SetParent(targetCargoZone.missionPositionRoot);
