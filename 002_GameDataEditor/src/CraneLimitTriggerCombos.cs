@@ -175,7 +175,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
         {
             //当与碰撞面垂直的时候，夹角会趋向于0
             outputX = 0;
-            flag = false;
+            flag = true;
         }
 
         // 物体存在，即触碰到了车辆
