@@ -55,8 +55,9 @@ class CraneOperator : MonoBehaviour
     /// </summary>
     void Update()
     {
-        // The local copies follow the crane only while it is controllable. The animator object is
-        // shown only when it is not.
+        // The local copies follow the crane only while it is controllable. The animator runs only
+        // when it is not: its object is hidden, or only the component is turned off when it is on
+        // this object.
         if (targetCrane != null && targetCrane.canControl)
         {
             craneRotationInput = targetCrane.craneRotationInput;
@@ -64,7 +65,10 @@ class CraneOperator : MonoBehaviour
 
             if (craneOperatorAnimator != null)
             {
-                craneOperatorAnimator.gameObject.SetActive(false);
+                if (craneOperatorAnimator.gameObject == gameObject)
+                    craneOperatorAnimator.enabled = false;
+                else
+                    craneOperatorAnimator.gameObject.SetActive(false);
             }
         }
         else
@@ -75,6 +79,7 @@ class CraneOperator : MonoBehaviour
 
             if (craneOperatorAnimator != null)
             {
+                craneOperatorAnimator.enabled = true;
                 craneOperatorAnimator.gameObject.SetActive(true);
             }
 
@@ -85,14 +90,14 @@ class CraneOperator : MonoBehaviour
         // These read targetCrane directly, so the handles follow the crane's input even when the
         // local copies are zeroed. Example: handlerAngle 20 and input x 0.5 give 10° about local
         // x.
-        if (rotationHandler != null)
+        if (rotationHandler != null && targetCrane != null)
         {
             rotationHandlerTargetRotation.x = handlerAngle * targetCrane.craneRotationInput.x;
             rotationHandlerTargetRotation.z = handlerAngle * targetCrane.craneRotationInput.y;
             rotationHandler.localRotation = Quaternion.Euler(rotationHandlerTargetRotation);
         }
 
-        if (stretchHandler != null)
+        if (stretchHandler != null && targetCrane != null)
         {
             stretchHandlerTargetRotation.x = handlerAngle * targetCrane.handerStretchInput.x;
             stretchHandlerTargetRotation.z = handlerAngle * targetCrane.handerStretchInput.y;
