@@ -171,7 +171,7 @@ public class CurvySplineRectangleMaker : CurvySplineMeshMaker
                          5,5+pointOffset,4,
 
                           5,0,5+pointOffset,
-                         0,5+pointOffset,pointOffset};
+                         0,pointOffset,5+pointOffset};
                     tempTrianglesAdd.AddRange(iss);
                 }
                 else if (mirrorDirection == MirrorDirection.Vertical)
