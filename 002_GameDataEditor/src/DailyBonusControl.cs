@@ -56,6 +56,11 @@ public class DailyBonusControl : MonoBehaviour
         int nowday = PlayerPrefs.GetInt(NowDay, 0);
         if (System.DateTime.Now.DayOfYear != nowday)//非同一天时；
         {
+            // A one-day gap with today's reward still unclaimed means today was already counted.
+            if ((System.DateTime.Now.DayOfYear - nowday) == 1 && PlayerPrefs.GetInt(HasGotReward) == 0 && PlayerPrefs.GetInt(DayNumber, -1) != -1)
+            {
+                return;
+            }
             // Both claim flags are reset only here, on a day change.
             PlayerPrefs.SetInt(HasGotReward, 0);
             PlayerPrefs.SetInt(HasGotADsReward, 0);
