@@ -27,9 +27,12 @@ public class FirebaseSington : MonoBehaviour
     }
 
     Firebase.DependencyStatus dependencyStatus = Firebase.DependencyStatus.UnavailableOther;
+
+    string analyticsUserId = null;
  
     public void Start()
     {
+        analyticsUserId = SystemInfo.deviceUniqueIdentifier;
         Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
             dependencyStatus = task.Result;
             // Only the Available status starts analytics; any other status is logged and
@@ -58,7 +61,7 @@ public class FirebaseSington : MonoBehaviour
           Firebase.Analytics.FirebaseAnalytics.UserPropertySignUpMethod,
           "Google");
         // Set the user ID.
-        Firebase.Analytics.FirebaseAnalytics.SetUserId("uber_user_510");
+        Firebase.Analytics.FirebaseAnalytics.SetUserId(analyticsUserId);
         
 
         // Sessions shorter than 10 seconds are not counted, and 30 minutes of inactivity ends a

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Application and Screen. Opened URLs and Quit are recorded by the
+// Stand-in for Unity's UnityEngine.Application, SystemInfo and Screen. Opened URLs and Quit are recorded by the
 // host; the old level-loading calls go to SceneManager.
 using System;
 using System.IO;
@@ -63,6 +63,11 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
 		public static void LoadLevelAdditive(string name) { SceneManager.LoadScene(name, LoadSceneMode.Additive); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive); }
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName;
 	}
 
 	public struct Resolution { public int width; public int height; public int refreshRate; }
