@@ -230,6 +230,9 @@ public class VehicleTests : IDisposable
 		Host.Frame();
 
 		Key(KeyCode.V);
+		Assert.Empty(MasterAudio.PlayedSounds);
+		Host.Send(door.gameObject, "OnTriggerEnter", Make.Add<BoxCollider>("person"));
+		Key(KeyCode.V);
 		Assert.False(car.isCanUse);
 		Assert.Contains("Ride", MasterAudio.PlayedSounds);
 		Host.Run(1.1f);

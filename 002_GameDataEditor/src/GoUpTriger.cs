@@ -13,6 +13,7 @@ public class GoUpTriger : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
+        if (!havePeople) return;
         // V and C are checked independently, so pressing both in one frame starts both fades and
         // plays the sound twice.
         if (Input.GetKeyDown(KeyCode.V))
