@@ -630,6 +630,15 @@ public class UiControlsTests
 	// ---- ImageSpriteSizeSetter ----
 
 	[Fact]
+	public void ImageSpriteSizeSetterWithoutAnImageDoesNotFail()
+	{
+		var setter = new GameObject("noImage", typeof(RectTransform)).AddComponent<ImageSpriteSizeSetter>();
+		Host.Frame();
+		Assert.Null(setter.view);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
 	public void ImageSpriteSizeSetterFitsASpriteInItsSlot()
 	{
 		var icon = Make.Add<Image>("icon");

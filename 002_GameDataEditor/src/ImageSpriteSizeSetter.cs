@@ -72,12 +72,14 @@ public class ImageSpriteSizeSetter : MonoBehaviour
     private void GetTargetComponent()
     {
         _view = GetComponent<Image>();
-        UpdateViewSizeize();
+        if (_view != null)
+            UpdateViewSizeize();
     }
     public void OnEnable()
     {
         // Remembers the current sprite so Update only recalculates after the sprite changes.
-        preSprite = view.sprite;
+        if (view != null)
+            preSprite = view.sprite;
     }
     void Awake()
     {
