@@ -360,7 +360,7 @@ public class IronSourceAdsManagers : MonoBehaviour
     {
         Append("BannerAdLoadedEvent:" + GetOptionsInfo(preBannerShowOptions));
         bannerLoaded = true;
-        if (CheckIsLockBanner())
+        if (CheckIsLockBanner() || !isBannerWantShowNow)
         {
             IronSource.Agent.hideBanner();
         }
