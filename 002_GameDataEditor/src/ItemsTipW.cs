@@ -30,12 +30,13 @@ public class ItemsTipW : Widget
 
     protected virtual void Start()
     {
-        // These delayed calls are not linked to this object and still fire after it is destroyed.
-        DOVirtual.DelayedCall(itemAnimDelay, PlayAnim);
+        // These delayed calls are linked to this object and are killed when it is destroyed.
+        DOVirtual.DelayedCall(itemAnimDelay, PlayAnim).SetTarget(this);
     }
 
     private void OnDestroy()
     {
+        DOTween.Kill(this);
         DestroyWidget();
     }
 
@@ -77,7 +78,7 @@ public class ItemsTipW : Widget
         DOVirtual.DelayedCall(infoShowDuration, () =>
         {
             PlayItemAnim();
-        });
+        }).SetTarget(this);
     }
 
     protected virtual void PlayItemAnim()
@@ -113,7 +114,7 @@ public class ItemsTipW : Widget
         DOVirtual.DelayedCall(itemAnimDuration, () =>
         {
             PlayItemAnimFinish();
-        });
+        }).SetTarget(this);
     }
 
     protected virtual void PlayItemAnimFinish()
