@@ -370,6 +370,17 @@ public class ModeAndLevelSelectTests
 	}
 
 	[Fact]
+	public void LevelSelectOpensWithACompletedPipeLevel()
+	{
+		Widgets(WidgetName.OutletsTipPanel);
+		Level("pipelevel5").isCompleted = true;
+		LevelPanel();
+		Host.Frame();
+		Assert.False(Level("pipelevel5").hadRewarded);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
 	public void LevelIconShowsLockStarsOrNumberAndLoadsOnlyUnlockedLevels()
 	{
 		Level("level3").isunlock = true;

@@ -118,7 +118,7 @@ public class LevelSelect : MonoBehaviour
 
     public void GetLevelReward()
     {
-        levelData = GDEDataExtensions.GetDataList<GDELevelDataData>();
+        levelData = ModeLevelList(isPipeMode);
         GDELevelDataData rewradData = GetLevelRewardData();
         if (rewradData != null)
         {
@@ -132,7 +132,7 @@ public class LevelSelect : MonoBehaviour
     {
         for (int i = 0; i < levelData.Count; i++)
         {
-            // Index i is used in both the full level list and levelList, so the two must be in the
+            // Index i is used in both the mode's level list and levelList, so the two must be in the
             // same order.
             if (levelData[i].levelRewardItems.Count > 0 && !levelData[i].hadRewarded && levelData[i].isCompleted)
             {
