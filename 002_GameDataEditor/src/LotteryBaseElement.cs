@@ -38,10 +38,13 @@ public class LotteryBaseElement : MonoBehaviour
         /// </summary>
         public bool CheckUseBackupUnlockItem()
         {
-            if(unLockItem.Key != backupUnlockItemKey)
+            if(unLockItem.Key != backupUnlockItemKey && !string.IsNullOrEmpty(backupUnlockItemKey))
             {
-				GDEDataManager.DataDictionary.TryGetCustom(backupUnlockItemKey, out unLockItem);
-                return true;
+				if (GDEDataManager.DataDictionary.TryGetCustom(backupUnlockItemKey, out GDEUnLockItemData backupItem) && backupItem != null)
+				{
+					unLockItem = backupItem;
+					return true;
+				}
             }
             return false;
         }
