@@ -53,14 +53,14 @@ public class LotteryFrameMoveControl : LotteryBaseControl
     }
 
     /// <summary>
-    /// The index must already be in range; the wrap only serves the previous slot, so index 0
-    /// clears the last slot.
+    /// The index must already be in range; the wrap only serves the previous slot, so clockwise
+    /// index 0 clears the last slot.
     /// </summary>
     public void ShowFrame(int elementIndex, Action callback = null)
     {
         frameCanvasGroup.transform.position = items[elementIndex].transform.position;
         frameCanvasGroup.transform.rotation = items[elementIndex].transform.rotation;
-        items[((elementIndex - 1 + items.Count) % items.Count)].SetChoose(false);
+        items[((elementIndex - moveDirection + items.Count) % items.Count)].SetChoose(false);
         items[((elementIndex + items.Count) % items.Count)].SetChoose(true);
         FadeFrame(1f, frameShowTweenDuration, callback);
     }
@@ -113,15 +113,15 @@ public class LotteryFrameMoveControl : LotteryBaseControl
     }
     public void CheckChangeElement()
     {
-        if (preValue < targetValue)
+        if ((targetValue - preValue) * moveDirection > 0)
         {
-            preValue += 1;
+            preValue += moveDirection;
             var elementIndex = ClampElementIndex(preValue);
             // Skips at most one unavailable slot per step; two in a row can still be landed on.
             if (skipUnavailableItems)
                 if (!items[elementIndex].isAvailable)
                 {
-                    preValue++;
+                    preValue += moveDirection;
                     elementIndex = ClampElementIndex(preValue);
                 }
 
