@@ -115,6 +115,7 @@ namespace MobileScreenshot
                 else
                 {
                     intervalLeft = -1;
+                    BeginHideAnimation();
                 }
 
 
