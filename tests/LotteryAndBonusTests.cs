@@ -765,4 +765,17 @@ public class LotteryAndBonusTests
 		Assert.Equal("3 / 3", m.scrollViewCanvas.pageIndexText.text);
 		Assert.EndsWith("1.jpg", m.scrollViewCanvas.currentData.path);
 	}
+
+	[Fact]
+	public void Screenshots_ClearingKeepsOtherFilesOfTheFolder()
+	{
+		var m = Shots();
+		SavedShots(2);
+		var save = MobileScreenshotManager.GetScreenshotFolder() + "save.dat";
+		File.WriteAllText(save, "progress");
+		Make.Click(Badge());
+		Assert.Equal("1 / 2", m.scrollViewCanvas.pageIndexText.text);
+		m.ClearAllScreenshots();
+		Assert.True(File.Exists(save));
+	}
 }

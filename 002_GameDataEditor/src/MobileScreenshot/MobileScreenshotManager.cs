@@ -486,7 +486,10 @@ namespace MobileScreenshot
 
             for (int i = 0; i < infoList.Count; i++)
             {
-                paths.Add(infoList[i].FullName);
+                if (IsScreenshotFileName(infoList[i].Name))
+                {
+                    paths.Add(infoList[i].FullName);
+                }
             }
 
             paths.Sort(delegate(string a, string b)
@@ -495,6 +498,29 @@ namespace MobileScreenshot
             });
 
             return paths;
+        }
+
+        /// <summary>
+        /// Matches names produced by GetFullFileName: 14 digits followed by ".jpg" or ".png".
+        /// </summary>
+        private static bool IsScreenshotFileName(string name)
+        {
+            string ext = Path.GetExtension(name).ToLowerInvariant();
+            string stem = Path.GetFileNameWithoutExtension(name);
+            if ((ext != ".jpg" && ext != ".png") || stem.Length != 14)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < stem.Length; i++)
+            {
+                if (!char.IsDigit(stem[i]))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         /// <summary>
