@@ -122,7 +122,7 @@ namespace MobileScreenshot
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return path == null ? 0 : path.GetHashCode();
         }
 
         /// <summary>
