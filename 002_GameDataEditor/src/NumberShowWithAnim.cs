@@ -74,6 +74,12 @@ public class NumberShowWithAnim : MonoBehaviour {
     public virtual void OnDisable()
     {
         StopUpdate();
+        // Deactivation stops a running count, so its end state is applied here.
+        if (!FreshFlag)
+        {
+            text.text = money.ToString();
+            FreshFlag = true;
+        }
     }
 
     public void StartUpdate() {
