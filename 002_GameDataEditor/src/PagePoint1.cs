@@ -35,6 +35,7 @@ public class PagePoint1 : MonoBehaviour
 				Destroy (points [i].gameObject);
 			}
 		}
+		points.Clear ();
 		//清楚原来的点
 
 		for (int i = 0; i < selector.maxPage; i++) {
