@@ -38,9 +38,9 @@ public class Player : MonoBehaviour
             axisH = -axisH;
         }
         
-        // Only the horizontal part is rebuilt each frame; the vertical speed carries over so
-        // gravity adds up between frames.
-        moveDirection = new Vector3(0, moveDirection.y, 0);
+        // Only the horizontal part is rebuilt each frame; the vertical speed carries over while
+        // airborne so gravity adds up between frames.
+        moveDirection = new Vector3(0, controller.isGrounded ? 0f : moveDirection.y, 0);
         moveDirection += transform.forward * axisV * speed;
 
         moveDirection.y -= gravity * Time.deltaTime;

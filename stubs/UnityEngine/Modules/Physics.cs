@@ -121,12 +121,14 @@ namespace UnityEngine
     {
         const float skinWidth = 0.08f;
         internal override Bounds LocalBounds { get { return new Bounds(Vector3.zero, new Vector3(1f, 2f, 1f)); } }
+        public bool isGrounded { get; private set; }
 
         public void Move(Vector3 motion)
         {
             Vector3 foot = bounds.center - new Vector3(0f, bounds.extents.y, 0f);
             var hit = motion.y > 0f ? default(RaycastHit) : Physics.RaycastAll(foot + Vector3.up * skinWidth, Vector3.down, skinWidth - motion.y + 0.001f).FirstOrDefault(h => !h.collider.isTrigger && h.collider != this);
-            if (hit.collider != null) motion.y = hit.point.y - foot.y;
+            isGrounded = hit.collider != null;
+            if (isGrounded) motion.y = hit.point.y - foot.y;
             transform.position += motion;
         }
     }
