@@ -117,7 +117,7 @@ public class ProcessBar : MonoBehaviour
 					soltRectTransform = slotImage.GetComponent<RectTransform> ();
 				}
                 //不能使用Local 使用world 任意地方均可以定位
-				followImg.transform.position = new Vector3 (startPosition.x  , 0, 0);
+				followImg.transform.position = new Vector3 (startPosition.x + soltWidth * slotImage.fillAmount, followImg.transform.position.y, followImg.transform.position.z);
 			}
 
       
