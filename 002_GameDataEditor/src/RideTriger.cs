@@ -15,7 +15,7 @@ public class RideTriger : MonoBehaviour
 	{
 		// V rides and C leaves. DoRide and DoUnRide are named only in these strings, so renaming
 		// them needs matching changes here.
-		if (Input.GetKeyDown (KeyCode.V)) {
+		if (havePeople && Input.GetKeyDown (KeyCode.V)) {
 			FadeEffect.DoFade (1, gameObject, "DoRide");
 			DarkTonic.MasterAudio.MasterAudio.PlaySound ("Ride");
 		}
