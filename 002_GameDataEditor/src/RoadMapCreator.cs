@@ -92,7 +92,7 @@ public class RoadMapCreator : MonoBehaviour
             hardCountSave = hardCount;
             // Caps attempts at 1000, rejected picks included.
             int count = 1000;
-            while (easyCountSave >= 0 && mediumCountSave >= 0 && hardCountSave >= 0)
+            while (easyCountSave > 0 || mediumCountSave > 0 || hardCountSave > 0)
             {
                 CreatOne();
                 count--;
