@@ -44,7 +44,7 @@ public class ScaleLocalItem : JointItem {
     }
     [ContextMenu("CaculateUnitLength")]
     public void CaculateUnitLength() {
-        actionCurrentValue = this.transform.localScale;
+        actionCurrentValue = itemRoot.localScale;
         // Avoids dividing by a zero scale value.
         if (Mathf.Abs(GetCurrentValue()) > float.Epsilon) {
             unitLength = GetDistance() / GetCurrentValue();
