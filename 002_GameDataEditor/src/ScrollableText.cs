@@ -122,11 +122,12 @@ public class ScrollableText : MonoBehaviour
                 bool isAddTab = false;
                 // Lines longer than the limit are cut into fixed-width chunks; the continuation
                 // chunks get a four-space indent, so they can exceed the limit by four. A limit of
-                // zero or less never stops looping on non-empty text.
-                while (lineStr.Length > widthCharLimit)
+                // zero or less is treated as one character per chunk.
+                int chunkLimit = Mathf.Max(1, widthCharLimit);
+                while (lineStr.Length > chunkLimit)
                 {
-                    nowMessage.Add(GetStringLine(lineStr.Substring(0, widthCharLimit), isAddTab));
-                    lineStr = lineStr.Substring(widthCharLimit);
+                    nowMessage.Add(GetStringLine(lineStr.Substring(0, chunkLimit), isAddTab));
+                    lineStr = lineStr.Substring(chunkLimit);
                     isAddTab = true;
                 }
                 // Blank lines are dropped after trailing whitespace is trimmed.
