@@ -32,6 +32,7 @@ public class SetIKPosition : MonoBehaviour
         animator.SetIKPositionWeight(type, weight);
         animator.SetIKPosition(type, pos);
 
+        animator.SetIKRotationWeight(type, weight);
         animator.SetIKRotation(type, target.rotation);
     }
 
