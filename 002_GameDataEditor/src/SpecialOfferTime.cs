@@ -52,7 +52,7 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
         {
             hideSpecialOffer();
             // Seconds left in the wait; this goes negative once the deadline has passed.
-            float remaining = (float)(_lastRemainTime - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
+            float remaining = (float)RemainingAcrossYear(_lastRemainTime - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
             if (remainShowTime != null)
             {
                 SetTime(remainShowTime, remaining);
@@ -72,7 +72,7 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
         else
         {
             showSpecialOffer();
-            float offerRemaining = (float)(double.Parse(UnityEngine.PlayerPrefs.GetString("futureTime_30min")) - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
+            float offerRemaining = (float)RemainingAcrossYear(double.Parse(UnityEngine.PlayerPrefs.GetString("futureTime_30min")) - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
             SetTime(remainTime, offerRemaining);
             SetTime(remainTime2, offerRemaining);
             if (offerRemaining <= 0f)
@@ -83,6 +83,17 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
                 hideSpecialOffer();
             }
         }
+    }
+
+    // A deadline set in the previous year counts its days from that year's start, so the days of
+    // that year are taken off when the remaining time exceeds anything a deadline can hold.
+    private double RemainingAcrossYear(double remaining) {
+        if (remaining > waitTime + showTime)
+        {
+            int lastYear = System.DateTime.Now.Year - 1;
+            remaining -= (System.DateTime.IsLeapYear(lastYear) ? 366 : 365) * 86400.0;
+        }
+        return remaining;
     }
 
     public void OnShow() {
