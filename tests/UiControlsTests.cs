@@ -209,16 +209,17 @@ public class UiControlsTests
 		var anim = text.gameObject.AddComponent<TextChangeAnimation>();
 		int ended = 0;
 		anim.ChangeNum(100, () => ended++);
+		Assert.Equal(1, ended);
 		Host.Run(0.5f);
 		Assert.False(anim.isStartChange);
 		anim.ChangeNum(200);
 		Host.Run(0.5f);
 		anim.ChangeNum(300, () => ended++);
 		Host.Run(0.5f);
-		Assert.InRange(int.Parse(text.text), 195, 205);
+		Assert.InRange(int.Parse(text.text), 220, 230);
 		Host.Run(0.6f);
 		Assert.Equal("300", text.text);
-		Assert.Equal(1, ended);
+		Assert.Equal(2, ended);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -144,14 +144,20 @@ public class TextChangeAnimation : MonoBehaviour {
 	/// <param name="time">Time.</param>
 	public void ChangeNum(int num, Action eve = null, bool isspeed = false, float time = -1) {
 		// Zero is treated as unknown, so the value is read back from the Text. The Text must then
-		// hold a plain integer with no prefix, or int.Parse throws.
+		// hold a plain integer, optionally after the current prefix, or int.Parse throws.
 		if (currentNum == 0) {
-			currentNum = GetNume();
+			string shown = text.text;
+			if (!string.IsNullOrEmpty(prefix) && shown.StartsWith(prefix, StringComparison.Ordinal)) {
+				shown = shown.Substring(prefix.Length);
+			}
+			currentNum = int.Parse(shown);
 		}
 
-		// When the value already equals num nothing happens, and eve is not registered, so it
-		// never fires.
+		// When the value already equals num nothing is animated, and eve fires at once.
 		if (currentNum == num) {
+			if (eve != null) {
+				eve();
+			}
 			return;
 		}
 
@@ -177,8 +183,9 @@ public class TextChangeAnimation : MonoBehaviour {
 
 		//正在播放时只更新目标数值.
 		if (isStartChange) {
-			// While running, only the target moves. startNum, changeTime and the sound stay as
-			// they were.
+			// While running, the animation restarts from the shown value toward the new target.
+			// changeTime and the sound stay as they were.
+			startNum = currentNum;
 			targetNum = num;
 			return;
 		}
