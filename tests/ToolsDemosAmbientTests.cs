@@ -388,7 +388,7 @@ public class ToolsDemosAmbientTests
 		var cam = Make.Add<Camera>("cam"); cam.tag = "MainCamera"; cam.transform.eulerAngles = V(60, 0, 0);
 		var person = Make.Add<ThidPersonExampleController>();
 		CnControls.CnInputManager.RegisterVirtualAxis(new CnControls.VirtualAxis("Vertical") { Value = 1 }); Host.Run(1f);
-		Assert.Equal(1f, person.transform.position.z, 1); // stick up: away from the camera, a unit a second
+		Assert.Equal(10f, person.transform.position.z, 1); // stick up: away from the camera, MovementSpeed units a second
 		Eq(Vector3.forward, person.transform.forward);
 
 		var snow = Build<Snow>(x => { x.Blizzard = Go("b"); x.FastSnow = Go("f"); x.FluffySnow = Go("s"); }); Host.Frame();

@@ -39,8 +39,8 @@ public class ThidPersonExampleController : MonoBehaviour
 
         }
         // Since move works in units per second must multiply result by deltatime to achive per frame calls.
-        movementVector += Physics.gravity;
-        // MovementSpeed is not applied, so horizontal motion is one unit per second plus gravity.
+        movementVector = movementVector * MovementSpeed + Physics.gravity;
+        // MovementSpeed scales horizontal motion in units per second, and gravity is added on top.
         _characterController.Move(movementVector * Time.deltaTime);
     }
 }
