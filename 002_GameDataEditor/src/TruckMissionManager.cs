@@ -231,11 +231,11 @@ public class TruckMissionManager : MonoBehaviour
         nearstTrailPoints.trailInstance = null;
 
         // The first deliveries follow truckMissionPoints in list order, using the saved finish
-        // count; once every point has been used, picks are random. Example: 3 points, 1 in
-        // history, count 1 gives index 0.
+        // count; once every point has been used, picks are random. Example: 3 points, count 1
+        // with 1 finished this session gives index 0.
         if (totalMissionFinishCount < historyTruckMissionPoints.Count + truckMissionPoints.Count)
         {
-            currentTruckMission = truckMissionPoints[totalMissionFinishCount - historyTruckMissionPoints.Count];
+            currentTruckMission = truckMissionPoints[totalMissionFinishCount - currentFinishCount];
         }
         else
         {
