@@ -168,6 +168,20 @@ public class VehicleTests : IDisposable
 	}
 
 	[Fact]
+	public void LeavingTheCarDropsThrottleAndSteering()
+	{
+		var car = Car();
+		WheelCollider front = car.Wheels[0].Collider, rear = car.Wheels[1].Collider;
+		CPI.SetAxisPositive("Vertical");
+		CPI.SetAxisPositive("Horizontal");
+		Host.Frame();
+		Assert.Equal((200f, 30f), (rear.motorTorque, front.steerAngle));
+		car.isCanUse = false;
+		Host.Frame();
+		Assert.Equal((0f, 0f), (rear.motorTorque, front.steerAngle));
+	}
+
+	[Fact]
 	public void HelicopterPowersUpLiftsAndLands()
 	{
 		Make.Add<BoxCollider>("ground").size = new Vector3(100, 1, 100);

@@ -80,6 +80,14 @@ public class VehicleController : MonoBehaviour
             {
                 WheelUpdate(Wheels[index]);
             }
+            else
+            {
+                Wheels[index].Collider.motorTorque = 0;
+                if (Wheels[index].HasSteering)
+                {
+                    Wheels[index].Collider.steerAngle = 0;
+                }
+            }
 			index++;
 		} 
         // Any single grounded wheel counts as on ground.
