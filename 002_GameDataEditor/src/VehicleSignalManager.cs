@@ -270,6 +270,10 @@ public class VehicleSignalManager : MonoBehaviour
 
         for (int i = 0; i < additionSignalManager.Count; i++)
         {
+            if (additionSignalManager[i] == null)
+            {
+                continue;
+            }
             FreshVehilceSignalState(this, additionSignalManager[i].signalFlags);
         }
     }
@@ -410,6 +414,10 @@ public class VehicleSignalManager : MonoBehaviour
 
         for (int i = 0; i < additionSignalManager.Count; i++)
         {
+            if (additionSignalManager[i] == null)
+            {
+                continue;
+            }
             SetHeadBeamState(this, additionSignalManager[i].headBeamFlags);
         }
 
@@ -465,6 +473,10 @@ public class VehicleSignalManager : MonoBehaviour
         ToggleWiper(this, windowWiperFlags);
         for (int i = 0; i < additionSignalManager.Count; i++)
         {
+            if (additionSignalManager[i] == null)
+            {
+                continue;
+            }
             ToggleWiper(this, additionSignalManager[i].windowWiperFlags);
         }
     }
