@@ -162,7 +162,7 @@ public class WaterPipeSegmentDirection : MonoBehaviour
         // is 0.
         DOTween.To(() => { return fluidSimulate.ToTF; }, x => fluidSimulate.ToTF = x, 1f, fluidTime)
             .OnUpdate(() => fluidSimulate.UpdateMesh()
-            ).OnComplete(() => EndFluid(startPoint, isSimulate)).SetEase(Ease.Linear).SetUpdate(true);
+            ).OnComplete(() => EndFluid(startPoint, isSimulate)).SetEase(Ease.Linear).SetUpdate(true).SetId(this);
         if (null != endFluidStateItem)
         {
             DOVirtual.DelayedCall(fluidTime - endFluidStateItemPreShowTime, 
