@@ -618,7 +618,7 @@ public class ToolsDemosAmbientTests
 		var lerp = Make.Add<TestMathlerp>(); lerp.targetValue = 10; lerp.changeTime = 1;
 		Host.Run(1f); Assert.InRange(lerp.value, 9.9f, 10f); Menu(lerp, "reset"); Assert.Equal(0f, lerp.value);
 
-		var trigger = Make.Add<triggrttrrtrt>(); Host.Send(trigger.gameObject, "OnTriggerEnter", Make.Add<BoxCollider>());
+		var trigger = Make.Add<TriggerEnterLogger>(); Host.Send(trigger.gameObject, "OnTriggerEnter", Make.Add<BoxCollider>());
 		Assert.True(Logged("hhhhhh"));
 		var drag = Make.Add<OnDraged>();
 		ExecuteEvents.Execute(drag.gameObject, new PointerEventData(EventSystem.current) { dragging = true }, ExecuteEvents.dragHandler);

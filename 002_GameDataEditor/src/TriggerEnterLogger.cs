@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Only logs when a collider enters this trigger.
 /// </summary>
-public class triggrttrrtrt : MonoBehaviour
+public class TriggerEnterLogger : MonoBehaviour
 {
     void OnTriggerEnter(Collider other)
     {
