@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-/// Issue 13: the spline mesh tools, traffic cars, the sat-nav and the road generator, on splines and crossings
+/// The spline mesh tools, traffic cars, the sat-nav and the road generator, on splines and crossings
 /// built as a scene would hold them.
 public class SplineAndTrafficTests : IDisposable
 {

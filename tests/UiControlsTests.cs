@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-/// The UI controls of issue 3, each built as its scene would hold it and driven through the host's frames.
+/// The UI controls, each built as its scene would hold it and driven through the host's frames.
 public class UiControlsTests
 {
 	public UiControlsTests() { Make.Fresh(); Time.timeScale = 1; }
