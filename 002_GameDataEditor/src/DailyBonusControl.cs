@@ -109,38 +109,38 @@ public class DailyBonusControl : MonoBehaviour
     /// </summary>
     public void FreshDayState()
     {
-        // Holds the calendar index despite its name; a -1 here would fail at dayList[nowday].
-        int nowday = PlayerPrefs.GetInt(DayNumber, -1);
+        // A -1 here would fail at dayList[dayIndex].
+        int dayIndex = PlayerPrefs.GetInt(DayNumber, -1);
         if (HasGot_NomalReward() == false)//第一阶段：等待领取今日普通奖励阶段；
         {
 
             for (int i = 0; i < dayList.Count; i++)
             {
-                if (i < nowday)
+                if (i < dayIndex)
                 {
                     dayList[i].SetToHasGet();
                 }
             }
-            dayList[nowday].SetTodayChoosed();
+            dayList[dayIndex].SetTodayChoosed();
             SetActive(getRewardButton, true);
             SetActive(watchAdToGetMoreReward, false);
             tomorrowText.transform.localScale = Vector3.zero;
         }
         else
         {//阶段二：今日普通奖励已经领取；显示观看广告界面；
-            dayList[nowday].SetGetNomalReward(false);
+            dayList[dayIndex].SetGetNomalReward(false);
             // With no ad offer possible, today is drawn as claimed too and the tomorrow text is
             // shown. Otherwise today stays open with the ad option.
             if (AdAllowableControl.adAllowable == false || HasGot_ADsReward() || watchAdToGetMoreReward == null)
             {
                 for (int i = 0; i < dayList.Count; i++)
                 {
-                    if (i <= nowday)
+                    if (i <= dayIndex)
                     {
                         dayList[i].SetToHasGet();
                     }
                 }
-                dayList[nowday].SetTodayChoosed();
+                dayList[dayIndex].SetTodayChoosed();
                 SetActive(getRewardButton, false);
                 SetActive(watchAdToGetMoreReward, false);
                 tomorrowText.transform.localScale = Vector3.one;
@@ -150,13 +150,13 @@ public class DailyBonusControl : MonoBehaviour
             {
                 for (int i = 0; i < dayList.Count; i++)
                 {
-                    if (i < nowday)
+                    if (i < dayIndex)
                     {
                         dayList[i].SetToHasGet();
                     }
                 }
-                dayList[nowday].SetTodayChoosed();
-                dayList[nowday].SetWatchAds();
+                dayList[dayIndex].SetTodayChoosed();
+                dayList[dayIndex].SetWatchAds();
                 SetActive(getRewardButton, false);
                 SetActive(watchAdToGetMoreReward, true);
                 tomorrowText.transform.localScale = Vector3.zero;

@@ -11,7 +11,7 @@ public class Dontde : MonoBehaviour
     }
 
     [ContextMenu("fgfgd")]
-    void sas()
+    void DestroyAllTrees()
     {
         // Destroys every object named "Tree" in the scene, one at a time.
         while(GameObject.Find("Tree")!=null)

@@ -62,9 +62,9 @@ public class LogApplicationPath : MonoBehaviour
 
 			AsppendInfo("WriteItemToCache:  " + pathleLink);
 
-			WWW ddd = new WWW(pathleLink);
+			WWW www = new WWW(pathleLink);
 
-			while (!ddd.isDone)
+			while (!www.isDone)
 			{
 				yield return new WaitForEndOfFrame();
 			}
@@ -72,9 +72,9 @@ public class LogApplicationPath : MonoBehaviour
 			{
 
 
-				if (!string.IsNullOrEmpty(ddd.error))
+				if (!string.IsNullOrEmpty(www.error))
 				{
-					AsppendInfo("www.error:     " + ddd.error);
+					AsppendInfo("www.error:     " + www.error);
 				}
 				else if (CachesDir.Contains(Application.streamingAssetsPath))
 				{
@@ -82,7 +82,7 @@ public class LogApplicationPath : MonoBehaviour
 				}
 				else
 				{
-					var result = SaveFileToCachesDir(fileName, ddd.bytes);
+					var result = SaveFileToCachesDir(fileName, www.bytes);
 					AsppendInfo("Write ToCache File :" + result);
 				}
 			}

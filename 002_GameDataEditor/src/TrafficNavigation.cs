@@ -227,9 +227,9 @@ public class TrafficWorldPath : TrafficCrossPath
         // The route is treated as changed whenever the first or last pair of crosses is
         // ambiguously connected. With more than one road between them, the trimming below has to
         // decide again which end cross to keep.
-        bool hpe = path.Count >= 2 && path[0].AmbiguousConnectedCross(path[1]);
-        bool enp = path.Count >= 2 && path[path.Count - 1].AmbiguousConnectedCross(path[path.Count - 2]);
-        if (hpe || enp)
+        bool startPairAmbiguous = path.Count >= 2 && path[0].AmbiguousConnectedCross(path[1]);
+        bool endPairAmbiguous = path.Count >= 2 && path[path.Count - 1].AmbiguousConnectedCross(path[path.Count - 2]);
+        if (startPairAmbiguous || endPairAmbiguous)
         {
             roadPathChanged = true;
         }
