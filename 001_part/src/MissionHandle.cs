@@ -83,17 +83,17 @@ public class MissionHandle : MonoBehaviour {
 				Debug.LogError("Can not find Node Prefab:"+loadPath+nodesSave[i].name);
 				continue;
 			}
-			GameObject obj2=InstantiateNode(obj) as GameObject;
-			MissionNode mn=obj2.GetComponent<MissionNode>();
+			GameObject nodeObject=InstantiateNode(obj);
+			MissionNode mn=nodeObject.GetComponent<MissionNode>();
 			// Position and angles were saved in world space but scale in local space, which is why
 			// they are set before parenting.
-			obj2.transform.position=nodesSave[i].position;
-			obj2.transform.eulerAngles=nodesSave[i].angle;
-			obj2.transform.localScale=nodesSave[i].scale;
+			nodeObject.transform.position=nodesSave[i].position;
+			nodeObject.transform.eulerAngles=nodesSave[i].angle;
+			nodeObject.transform.localScale=nodesSave[i].scale;
 			mn.type=nodesSave[i].type;
-			obj2.transform.parent=transform;
+			nodeObject.transform.parent=transform;
 			mn.missionHandle=this;
-			obj2.name=nodesSave[i].name;
+			nodeObject.name=nodesSave[i].name;
 			mn.ruinCarCount=nodesSave[i].ruinCarCount;
 			mn.cargoCount=nodesSave[i].cargoCount;
 		}
@@ -101,11 +101,7 @@ public class MissionHandle : MonoBehaviour {
 	}
 	public GameObject InstantiateNode(Object  prefab)
 	{
-		GameObject obj=null;
-		if(obj==null)
-			obj=Instantiate(prefab) as GameObject;
-		
-		return obj;
+		return Instantiate(prefab) as GameObject;
 	}
 
 	[ContextMenu("ClearNode")]

@@ -136,7 +136,7 @@ public class BuildingRuntimeExample : MonoBehaviour {
 			// to 9, at height 1.
 			for(int idx = 0; idx < 10; idx++) {
 				for(int idx2 = 0; idx2 < 10; idx2++) {
-					runtimeBuilder.PlaceCurrentTileAtPosition(new Vector3((float)idx, 1, (float)idx2));
+					runtimeBuilder.PlaceCurrentTileAtPosition(new Vector3(idx, 1, idx2));
 				}
 			}
 			return;

@@ -45,7 +45,7 @@ public class CheckExitGame : MonoBehaviour
                 }
 
 
-                exitGameInstance = GameObject.Instantiate(exitGamePrefab) as GameObject;
+                exitGameInstance = GameObject.Instantiate(exitGamePrefab);
                 exitGameInstance.name = "ExitGame";
 
             }

@@ -27,7 +27,7 @@ public class FillInfo : MonoBehaviour
         // A throwaway TextEditor selects all of the contact text and copies it to the system
         // clipboard.
         TextEditor te = new TextEditor();
-        te.content = new GUIContent((contactText.text).ToString());
+        te.content = new GUIContent(contactText.text);
         te.SelectAll();
         te.Copy();
     }

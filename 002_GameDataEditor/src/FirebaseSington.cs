@@ -18,7 +18,7 @@ public class FirebaseSington : MonoBehaviour
     {
         if (_sington == null)
         {
-            _sington = new GameObject(typeof(FirebaseSington).Name.ToString()).AddComponent<FirebaseSington>();
+            _sington = new GameObject(typeof(FirebaseSington).Name).AddComponent<FirebaseSington>();
             GameObject.DontDestroyOnLoad(_sington.gameObject);
 
         }

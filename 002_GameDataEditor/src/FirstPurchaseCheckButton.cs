@@ -15,8 +15,7 @@ public class FirstPurchaseCheckButton : MonoBehaviour
 
     public bool CheckButtonState()
     {
-        bool isActive = false;
-        isActive = FirstPurchaseSingleton.instance.CheckButtonState();
+        bool isActive = FirstPurchaseSingleton.instance.CheckButtonState();
         gameObject.SetActive(isActive);
         return isActive;
     }

@@ -163,7 +163,7 @@ public class FirstPurchaseItem : SDKComponent
             showedItemAniamtor = false;
             FirstPurchaseSingleton.instance.actionAfterFirstRewardTip = ShowItemAniamtorWithoutCheck;
         }
-        (SDKManager.Instance()as SDKManager).BillItem(this, sellPromotionInfoItem.purchaseId);
+        SDKManager.Instance().BillItem(this, sellPromotionInfoItem.purchaseId);
 
         if (isOutletPanel)
         {

@@ -93,7 +93,7 @@ public class FirstPurchaseSingleton : MonoBehaviour {
 	{
 		// Grants once, after at least one recorded purchase. The flag is set at once, so calls
 		// during the 0.5 s popup delay skip.
-		if(PlayerPrefs.GetInt("FirstPurchaseReward",0) == 0 && (SDKManager.Instance()as SDKManager).TotalPurchaseCount() != 0)
+		if(PlayerPrefs.GetInt("FirstPurchaseReward",0) == 0 && SDKManager.Instance().TotalPurchaseCount() != 0)
 		{
 			GetFirstPurchaseReward();
 			PlayerPrefs.SetInt("FirstPurchaseReward",1);

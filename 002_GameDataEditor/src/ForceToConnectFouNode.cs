@@ -16,7 +16,6 @@ public class ForceToConnectFouNode : MissionNode {
             // The get-body node is removed before completion so StartNextNodes does not start it
             // again.
             nextNodes.RemoveAt(0);
-            nextNodes = nextNodes;
             getBody.skipParkCar = true;
             getBody.enabled = false;
             getBody.MissionStart();

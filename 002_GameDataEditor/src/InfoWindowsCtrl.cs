@@ -123,7 +123,7 @@ public class InfoWindowsCtrl : MonoBehaviour
         {
             for (int i = 0; i < unlockTypePanels.Count; i++)
             {
-                unlockTypePanels[i].SetUnlockType(unLockItem, SuccessUnlock, true, (Action)null);
+                unlockTypePanels[i].SetUnlockType(unLockItem, SuccessUnlock, true, null);
             }
         }
         else

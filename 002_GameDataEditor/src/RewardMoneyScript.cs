@@ -18,15 +18,15 @@ public class RewardMoneyScript : MonoBehaviour {
         if (showMoney)
 		{
 			showMoney.text = "+" + num;
-			((Component)showMoney).gameObject.SetActive(true);
+			showMoney.gameObject.SetActive(true);
 
-            UITween[] components = ((Component)showMoney).GetComponents<UITween>();
+            UITween[] components = showMoney.GetComponents<UITween>();
 			for (int i = 0; i < components.Length; i++)
 			{
 				components[i].SetShow();
 				// Each tween is reset to its start state first, then shown a tenth of a second
 				// later.
-				DOVirtual.DelayedCall(0.1f, new TweenCallback(components[i].Show));
+				DOVirtual.DelayedCall(0.1f, components[i].Show);
 			}
 		}
 	}
@@ -38,11 +38,7 @@ public class RewardMoneyScript : MonoBehaviour {
     public void LevelRewardMultiply()
     {
         int num = CarParkGameRule.Instance.uiCtrl.nowGameGetMoney;
-        int num2 = CarParkGameRule.Instance.uiCtrl.nowGameGetMoney2;
-        // num2 is read but not used here.
-        int nume= num;
-
-        nume = Oextrat.GetNume()+ num;
+        int nume = Oextrat.GetNume() + num;
         Oextrat.ChangeNum(nume);
         Debug.Log("额外奖励1：" + nume);
         nume = Totaltext.GetNume() + num;

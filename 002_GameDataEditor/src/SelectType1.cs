@@ -28,7 +28,7 @@ public class SelectType1 : PageSelect, IDragHandler, IEventSystemHandler, IEndDr
     {
         // Converts pixel deltas to an 800-wide reference. On a 1600 px screen each delta is
         // halved.
-        screenScale = 800f / (float)Screen.width;
+        screenScale = 800f / Screen.width;
         this.oldAnchoredPosition = rectTransfrom.anchoredPosition;
         // Starts on the page of the current level at 10 levels per page, so level 11 gives page 1.
         nowPage = (Main.Sington().nowlevel - 1) / 10;

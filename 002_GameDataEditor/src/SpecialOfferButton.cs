@@ -13,7 +13,7 @@ public class SpecialOfferButton : SDKComponent{
     /// </summary>
     public void ClickBuy()
     {
-		(SDKManager.Instance()as SDKManager).BillItem(this, key);
+		SDKManager.Instance().BillItem(this, key);
         AnalyticsEvent.LogItemClickEvent("Special Offse purchase");
 	}
 

@@ -175,11 +175,9 @@ public class TerrainPlaneSetter : MonoBehaviour
     [ContextMenu("SetToTestPosition")]
     public void SetToTestPosition()
     {
-        string log = "old Position " + testTransform.position.ToString("F6");
         // Moves the test object to the world position of the test grid cell, using that cell's
         // current height.
         testTransform.position = TerrainToWorldPosition(new Vector3(testXIndex, GetToTargetPositionHeight(), testYIndex));
-        log += " new Position " + testTransform.position.ToString("F6");
     }
 
     [ContextMenu("SetToTestHeight")]

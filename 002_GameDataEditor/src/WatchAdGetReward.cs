@@ -49,9 +49,9 @@ public class WatchAdGetReward:SDKComponent
             // The wait and no-ad buttons get the effect with IsAnimate off; the watch button keeps
             // the default.
             if(waitAdButton!=null)
-                ((WatchAdGetRewardButtonEffect)waitAdButton.gameObject.AddComponent<WatchAdGetRewardButtonEffect>()).IsAnimate=false;
+                waitAdButton.gameObject.AddComponent<WatchAdGetRewardButtonEffect>().IsAnimate=false;
             if(noAdButton!=null)
-                ((WatchAdGetRewardButtonEffect)noAdButton.gameObject.AddComponent<WatchAdGetRewardButtonEffect>()).IsAnimate=false;
+                noAdButton.gameObject.AddComponent<WatchAdGetRewardButtonEffect>().IsAnimate=false;
         }
 
         watchAdButton.onClick.AddListener(OnWatchVideo);

@@ -320,7 +320,7 @@ namespace MobileScreenshot
                         Instantiate(elementPrefab, elementPrefab.transform.position, elementPrefab.transform.rotation);
                     clone.gameObject.SetActive(true);
                     clone.transform.SetParent(elementPrefab.transform.parent, true);
-                    clone.transform.localPosition = Vector3.right * ((float)i) * pageDistance;
+                    clone.transform.localPosition = Vector3.right * i * pageDistance;
                     clone.transform.localRotation = elementPrefab.transform.localRotation;
                     clone.transform.localScale = elementPrefab.transform.localScale;
                     screenshotElementList.Add(clone);
