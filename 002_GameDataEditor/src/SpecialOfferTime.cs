@@ -39,8 +39,8 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
             // Deadlines are seconds counted as DayOfYear * 86400 plus the seconds of the current
             // day. Day 10 at 12:00 gives 907,200, so with waitTime 3600 the first wait ends at
             // 910,800.
-            UnityEngine.PlayerPrefs.SetString("lastRemainTime", (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds + waitTime).ToString());
-            UnityEngine.PlayerPrefs.SetString("futureTime_30min", (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime).ToString());
+            UnityEngine.PlayerPrefs.SetString("lastRemainTime", (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds + waitTime).ToString());
+            UnityEngine.PlayerPrefs.SetString("futureTime_30min", (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime).ToString());
         }
         // Only the wait deadline is cached; the show deadline is reread from PlayerPrefs each
         // frame.
@@ -52,7 +52,7 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
         {
             hideSpecialOffer();
             // Seconds left in the wait; this goes negative once the deadline has passed.
-            float remaining = (float)RemainingAcrossYear(_lastRemainTime - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
+            float remaining = (float)RemainingAcrossYear(_lastRemainTime - (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds));
             if (remainShowTime != null)
             {
                 SetTime(remainShowTime, remaining);
@@ -62,9 +62,9 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
                 UnityEngine.PlayerPrefs.SetInt("SpecialOfferTimerShowFlag", 1);
                 // The next wait deadline also covers the show phase, so the hidden wait after the
                 // offer lasts about waitTime.
-                UnityEngine.PlayerPrefs.SetString("lastRemainTime", (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime + waitTime).ToString());
+                UnityEngine.PlayerPrefs.SetString("lastRemainTime", (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime + waitTime).ToString());
                 _lastRemainTime = double.Parse(UnityEngine.PlayerPrefs.GetString("lastRemainTime"));
-                UnityEngine.PlayerPrefs.SetString("futureTime_30min", (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime).ToString());
+                UnityEngine.PlayerPrefs.SetString("futureTime_30min", (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds + showTime).ToString());
                 // The offer appears on the next frame, when the flag reads 1.
                 return;
             }
@@ -72,7 +72,7 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
         else
         {
             showSpecialOffer();
-            float offerRemaining = (float)RemainingAcrossYear(double.Parse(UnityEngine.PlayerPrefs.GetString("futureTime_30min")) - (System.DateTime.Now.DayOfYear * 86400 + System.DateTime.Now.TimeOfDay.TotalSeconds));
+            float offerRemaining = (float)RemainingAcrossYear(double.Parse(UnityEngine.PlayerPrefs.GetString("futureTime_30min")) - (System.DateTime.Now.DayOfYear * NotificationCenter.seconds_of_a_day + System.DateTime.Now.TimeOfDay.TotalSeconds));
             SetTime(remainTime, offerRemaining);
             SetTime(remainTime2, offerRemaining);
             if (offerRemaining <= 0f)
@@ -91,7 +91,7 @@ public class SpecialOfferTime : UnityEngine.MonoBehaviour {
         if (remaining > waitTime + showTime)
         {
             int lastYear = System.DateTime.Now.Year - 1;
-            remaining -= (System.DateTime.IsLeapYear(lastYear) ? 366 : 365) * 86400.0;
+            remaining -= (System.DateTime.IsLeapYear(lastYear) ? 366 : 365) * NotificationCenter.seconds_of_a_day;
         }
         return remaining;
     }
