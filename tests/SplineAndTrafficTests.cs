@@ -100,6 +100,8 @@ public class SplineAndTrafficTests : IDisposable
 		Assert.Equal(new[] { -1.5f, 2.5f }, mesh.uv.Take(2).Select(u => u.y));
 		Assert.Same(mesh, road.GetComponent<MeshCollider>().sharedMesh);
 		Assert.False(road.targetCurvySpline.enabled);
+		road.textureUVOffset = new Vector2(0.5f, 0);
+		Assert.Equal(new[] { 0.5f, 0.5f, 10.5f, 10.5f, 20.5f, 20.5f }, Built(road).uv.Select(u => u.x));
 
 		// By default the strip spreads along each control point's right, also where the road turns.
 		var bend = Spline("bend", V(0, 0, 0), V(0, 0, 10), V(10, 0, 10));
@@ -256,6 +258,9 @@ public class SplineAndTrafficTests : IDisposable
 		var s = Spline("long", V(0, 0, 0), V(0, 0, 16), V(0, 0, 50));
 		var manager = s.gameObject.AddComponent<CurvySplineSegmentManager>();
 		manager.Reset();
+		// left at its default maxDistance of 0, no gap gets a point
+		Assert.True(System.Threading.Tasks.Task.Run(manager.IncreaseSegmentCount).Wait(5000));
+		Assert.Equal(3, s.ControlPointCount);
 		manager.maxDistance = 10;
 		manager.IncreaseSegmentCount();
 		// a gap of 15 to 20 gets its middle, a longer one a point maxDistance on, until the rest is under 15

@@ -134,14 +134,13 @@ public class CurvySplineRoadMaker : CurvySplineMeshMaker
                     tempX = tempUvCaculateBaseOn + (uvs[i - 2].x - tempUvCaculateBaseOn) * 0.5f;
                 }
                 tempDis = vertices[i] - vertices[i - 2];
-                // The texture offset is added here for every pair after the first, while the first
-                // pair keeps U at zero.
-                uvs[i].x = tempX + tempDis.magnitude / textureUnitSize.x + this.textureUVOffset.x;
+                // The base already holds the texture offset, which the first pair starts U at.
+                uvs[i].x = tempX + tempDis.magnitude / textureUnitSize.x;
             }
             else
             {
                 tempDis = Vector3.zero;
-                uvs[i].x = 0;
+                uvs[i].x = this.textureUVOffset.x;
             }
             tangents[i] = tangent;
             normals[i] = normal;

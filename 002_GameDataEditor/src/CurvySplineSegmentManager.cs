@@ -81,7 +81,7 @@ public class CurvySplineSegmentManager : MonoBehaviour {
     /// <summary>
     /// Inserts a control point after j when the gap is at least 1.5 × maxDistance. For example,
     /// with maxDistance 10, a gap of 15 or more gets a new point. The count grows during the loop,
-    /// so the new point's gap is checked next.
+    /// so the new point's gap is checked next. A maxDistance of zero or less inserts nothing.
     /// </summary>
     public void AddSegment(ref CurvySpline targetCurvySpline)
     {
@@ -90,7 +90,7 @@ public class CurvySplineSegmentManager : MonoBehaviour {
         for (int j = 0; j < targetCurvySpline.ControlPointCount - 1; j++)
         {
             distance = Vector3.Distance(targetCurvySpline.ControlPoints[j + 1].position, targetCurvySpline.ControlPoints[j].position);
-            if (distance >= maxDistance * 1.5f)
+            if (maxDistance > 0 && distance >= maxDistance * 1.5f)
             {
                 // From here on, index j + 1 is the newly inserted point, and the former neighbour
                 // is at j + 2.
